@@ -6,7 +6,6 @@ using LordaTo;
 using LordaTo.api.mou18.com;
 using LordaTo.auth.mou18.com;
 using Microsoft.Win32;
-using LordaTo.crproject.Mou18.Com;
 using Mou18.Core.Class;
 using LordaTo.CommonApi.StyleGrab;
 
@@ -37,7 +36,7 @@ internal class LoginFrm : Form
         this.cssFetchApi = new LordaToAPI();
         this.InitializeComponent();
         this.authClient = new dukeyauth();
-        this.authClient.Url = "http://203.0.113.10:83/auth.asmx";
+        this.authClient.Url = LordaTo.Properties.Settings.Default.AuthUrl;
     }
     private void okButton_Click(object sender, EventArgs e)
     {

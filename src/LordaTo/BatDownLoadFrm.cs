@@ -8,9 +8,6 @@ using System.Text;
 using System.Net;
 using System.Threading;
 using LordaTo.api;
-using LordaTo.budCode;
-using LordaTo.budCode.siteCloner;
-using LordaTo.models;
 using System.ComponentModel;
 
 namespace LordaTo

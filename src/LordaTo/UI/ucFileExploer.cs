@@ -235,22 +235,63 @@ namespace LordaTo.UI
 
 		private void CutToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-
+			SetFileDrop(DragDropEffects.Move);
 		}
 
 		private void CopyToolStripMenuItem_Click(object sender, EventArgs e)
 		{
+			SetFileDrop(DragDropEffects.Copy);
+		}
 
+		/// <summary>
+		/// Puts the selected file on the clipboard as a file drop list, with the drop effect that
+		/// tells a paste to move or to copy it.
+		/// </summary>
+		private void SetFileDrop(DragDropEffects effect)
+		{
+			TreeNode tn = treeFileList.SelectedNode;
+			if (tn != null && tn.Tag != null)
+			{
+				DataObject data = new DataObject();
+				data.SetFileDropList(new System.Collections.Specialized.StringCollection { tn.Tag.ToString() });
+				data.SetData("Preferred DropEffect", new MemoryStream(BitConverter.GetBytes((int)effect)));
+				Clipboard.SetDataObject(data, true);
+			}
 		}
 
 		private void RenameToolStripMenuItem_Click(object sender, EventArgs e)
 		{
+			TreeNode tn = treeFileList.SelectedNode;
+			if (tn != null && tn.Tag != null)
+			{
+				treeFileList.LabelEdit = true;
+				tn.BeginEdit();
+			}
+		}
 
+		private void treeFileList_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
+		{
+			treeFileList.LabelEdit = false;
+			if (e.Node.Tag != null && !string.IsNullOrEmpty(e.Label) && e.Label != e.Node.Text)
+			{
+				string path = e.Node.Tag.ToString();
+				string newpath = Path.Combine(Path.GetDirectoryName(path), e.Label);
+				File.Move(path, newpath);
+				e.Node.Tag = newpath;
+			}
 		}
 
 		private void DeleteToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-
+			TreeNode tn = treeFileList.SelectedNode;
+			if (tn != null && tn.Tag != null)
+			{
+				if (MessageBox.Show("确定删除文件 " + tn.Text + " 吗?", "删除文件", MessageBoxButtons.YesNo) == DialogResult.Yes)
+				{
+					File.Delete(tn.Tag.ToString());
+					tn.Remove();
+				}
+			}
 		}
 
 		private void treeFileList_BeforeExpand(object sender, TreeViewCancelEventArgs e)
@@ -321,6 +362,7 @@ namespace LordaTo.UI
 			this.treeFileList.TabIndex = 0;
 			this.treeFileList.BeforeCollapse += new System.Windows.Forms.TreeViewCancelEventHandler(this.treeFileList_BeforeCollapse);
 			this.treeFileList.BeforeExpand += new System.Windows.Forms.TreeViewCancelEventHandler(this.treeFileList_BeforeExpand);
+			this.treeFileList.AfterLabelEdit += new System.Windows.Forms.NodeLabelEditEventHandler(this.treeFileList_AfterLabelEdit);
 			this.treeFileList.NodeMouseDoubleClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.treeFileList_NodeMouseDoubleClick);
 			this.treeFileList.DragDrop += new System.Windows.Forms.DragEventHandler(this.treeFileList_DragDrop);
 			this.treeFileList.DragEnter += new System.Windows.Forms.DragEventHandler(this.treeFileList_DragEnter);

@@ -6,9 +6,9 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using MSXML;
-using LordaTo.dbct;
+using Mou18.Core.Class;
 using HtmlAgilityPack;
-using LordaTo.api.torvovik.com;
+using LordaTo.api.mou18.com;
 using ComponentFactory.Krypton.Toolkit;
 namespace LordaTo.api
 {
@@ -608,7 +608,7 @@ namespace LordaTo.api
             return string_0;
         }
 
-        private static void CreateHost(ref string string_0, ref string string_1)
+        internal static void CreateHost(ref string string_0, ref string string_1)
         {
             try
             {
@@ -803,7 +803,7 @@ namespace LordaTo.api
                             try
                             {
                                 api = new LordaToAPI();
-                                api.Url = "http://203.0.113.11:99/dk31.asmx";
+                                api.Url = LordaTo.Properties.Settings.Default.AgentApiUrl;
                             }
                             catch
                             {
