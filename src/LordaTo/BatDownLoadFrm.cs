@@ -224,9 +224,9 @@ namespace LordaTo
         private static bool smethod_1(string string_0, string string_1)
         {
             string root = Path.GetFullPath(string_0);
-            if (!root.EndsWith("\\"))
+            if (!root.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                root += "\\";
+                root += Path.DirectorySeparatorChar;
             }
             return Path.GetFullPath(string_1).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }

@@ -136,7 +136,7 @@ namespace LordaTo
             doc.LoadHtml(Comm.CurrentHtmlSource);
             Uri pageUri = new Uri(Comm.CurrentUrl);
             HtmlNode baseNode = doc.DocumentNode.SelectSingleNode("//base[@href]");
-            Comm.Strbasehref = baseNode == null ? "" : baseNode.OuterHtml;
+            Comm.Strbasehref = Regex.Match(Comm.CurrentHtmlSource, "<base\\s[^>]*>", RegexOptions.IgnoreCase).Value;
             Uri baseUri = baseNode == null ? pageUri : new Uri(pageUri, baseNode.GetAttributeValue("href", ""));
 
             Dictionary<string, string> replacelist = new Dictionary<string, string>();
@@ -417,7 +417,7 @@ namespace LordaTo
             // 
             this.AutoScaleDimensions = new SizeF(6F, 12F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.ClientSize = new Size(1000, 700);
+            this.ClientSize = new Size(1000, 640);
             this.Controls.Add(this.txtEditor);
             this.Controls.Add(this.ucFileExploer1);
             this.Controls.Add(this.ucTagExploer1);

@@ -28,6 +28,13 @@ namespace LordaTo.Tests
             Field<ToolStripMenuItem>(owner, name).PerformClick();
         }
 
+        /// <summary>A mouse press on the control, as on a group's header.</summary>
+        public static void Press(Control control)
+        {
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+        }
+
         /// <summary>When a form of the type opens (a modal one too), hands it to act.</summary>
         public static void WhenShown(Func<Form, bool> match, Action<Form> act)
         {

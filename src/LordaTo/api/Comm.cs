@@ -381,13 +381,13 @@ namespace LordaTo.api
         {
             try
             {
-                // Absolute links are not fetched; the href maps to the full URL and false means
-                // nothing was written.
+                // Absolute links are not fetched; the href maps to the full URL in the list of the
+                // file that links to it (Replacelist), and false means nothing was written.
                 if (linktype == LinkType.Absolute)
                 {
-                    if (!replacelist.ContainsKey(href))
+                    if (!Replacelist.ContainsKey(href))
                     {
-                        replacelist.Add(href, url);
+                        Replacelist.Add(href, url);
                     }
                     return false;
                 }

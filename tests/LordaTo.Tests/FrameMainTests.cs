@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using ComponentFactory.Krypton.Toolkit;
+using LordaTo.api;
+using LordaTo.api.mou18.com;
+using LordaTo.UI;
+using Xunit;
+
+namespace LordaTo.Tests
+{
+    /// <summary>The main window and what it joins: the file tree, the tag palette, the editor.</summary>
+    public class FrameMainTests
+    {
+        private static TreeNode Node(TreeView tree, string text)
+        {
+            return tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == text);
+        }
+
+        /// <summary>A main window showing a temporary folder that holds page.html.</summary>
+        private static FrameMain ShowFolder(out string page, out ucFileExploer explorer, out TreeView tree)
+        {
+            string folder = Ui.TempFolder();
+            page = Path.Combine(folder, "page.html");
+            File.WriteAllText(page, "<p></p>");
+            var main = new FrameMain();
+            main.Show();
+            MiddleModule.SendMessage(null, new FormInfo { frmname = "addfolder", para = folder });
+            explorer = Ui.Field<ucFileExploer>(main, "ucFileExploer1");
+            tree = Ui.Field<TreeView>(explorer, "treeFileList");
+            tree.SelectedNode = Node(tree, "page.html");
+            return main;
+        }
+
+        [Fact]
+        public void Editor_opens_a_file_from_the_tree_inserts_a_tag_and_saves()
+        {
+            string page;
+            ucFileExploer explorer;
+            TreeView tree;
+            using (FrameMain main = ShowFolder(out page, out explorer, out tree))
+            {
+                Ui.Menu(explorer, "打开文件ToolStripMenuItem");
+                TextBox editor = Ui.Field<TextBox>(main, "txtEditor");
+                Assert.Equal("<p></p>", editor.Text);
+
+                editor.Select(3, 0);
+                KryptonHeaderGroup group = Ui.Field<ucTagExploer>(main, "ucTagExploer1").Controls.OfType<KryptonHeaderGroup>()
+                    .Single(g => g.ValuesPrimary.Heading == "全局标签");
+                Ui.Press(group);
+                group.Panel.Controls.OfType<KryptonButton>().First(b => b.Text == "网站名称").PerformClick();
+                Assert.Equal("<p>{dede:global.cfg_webname/}</p>", editor.Text);
+
+                Ui.Click(main, "btnSave");
+                Assert.Equal(editor.Text, File.ReadAllText(page));
+            }
+        }
+
+        [Fact]
+        public void Copy_and_cut_put_the_file_on_the_clipboard_to_copy_or_to_move()
+        {
+            string page;
+            ucFileExploer explorer;
+            TreeView tree;
+            using (ShowFolder(out page, out explorer, out tree))
+            {
+                foreach (var menu in new Dictionary<string, DragDropEffects> { { "复制CopyToolStripMenuItem", DragDropEffects.Copy }, { "剪切CutToolStripMenuItem", DragDropEffects.Move } })
+                {
+                    Clipboard.Clear();
+                    Ui.Menu(explorer, menu.Key);
+
+                    Assert.Equal(new[] { page }, Clipboard.GetFileDropList().Cast<string>());
+                    var effect = (MemoryStream)Clipboard.GetData("Preferred DropEffect");
+                    Assert.Equal((int)menu.Value, BitConverter.ToInt32(effect.ToArray(), 0));
+                }
+            }
+        }
+
+        [Fact]
+        public void Rename_renames_the_file_to_the_edited_label()
+        {
+            string page;
+            ucFileExploer explorer;
+            TreeView tree;
+            using (ShowFolder(out page, out explorer, out tree))
+            {
+                TreeNode node = tree.SelectedNode;
+                Ui.Menu(explorer, "重命名RenameToolStripMenuItem");
+                Assert.True(node.IsEditing);
+                tree.Controls.OfType<TextBox>().Single().Text = "renamed.html";
+                node.EndEdit(false);
+                Application.DoEvents();
+
+                string renamed = Path.Combine(Path.GetDirectoryName(page), "renamed.html");
+                Assert.False(File.Exists(page));
+                Assert.Equal("<p></p>", File.ReadAllText(renamed));
+                Assert.Equal(renamed, node.Tag);
+            }
+        }
+
+        [Fact]
+        public void Delete_asks_then_deletes_the_file_and_its_node()
+        {
+            string page;
+            ucFileExploer explorer;
+            TreeView tree;
+            using (ShowFolder(out page, out explorer, out tree))
+            {
+                TreeNode node = tree.SelectedNode;
+                Func<string> asked = Ui.AnswerMessageBox("No");
+                Ui.Menu(explorer, "删除文件ToolStripMenuItem");
+                Assert.Contains("page.html", asked());
+                Assert.True(File.Exists(page));
+
+                Ui.AnswerMessageBox("Yes");
+                Ui.Menu(explorer, "删除文件ToolStripMenuItem");
+                Assert.False(File.Exists(page));
+                Assert.Null(node.TreeView);
+            }
+        }
+
+        [Fact]
+        public void A_node_without_a_tag_is_left_alone()
+        {
+            string page;
+            ucFileExploer explorer;
+            TreeView tree;
+            using (ShowFolder(out page, out explorer, out tree))
+            {
+                TreeNode root = tree.Nodes[0];
+                tree.SelectedNode = root;
+                Clipboard.SetText("before");
+                Ui.Menu(explorer, "复制CopyToolStripMenuItem");
+                Ui.Menu(explorer, "重命名RenameToolStripMenuItem");
+                Ui.Menu(explorer, "删除文件ToolStripMenuItem");
+
+                Assert.Equal("before", Clipboard.GetText());
+                Assert.False(root.IsEditing);
+                Assert.Same(tree, root.TreeView);
+                Assert.True(File.Exists(page));
+            }
+        }
+
+        [Fact]
+        public void Batch_download_lists_the_sub_pages_filters_them_and_downloads_the_site()
+        {
+            using (var site = new TestSite())
+            {
+                string page = "<html><head><link rel=\"stylesheet\" href=\"css/site.css\"><script src=\"js/app.js\"></script></head><body>"
+                    + "<img src=\"images/logo.png\"><a href=\"news/a.html\">a</a> <a href=\"news/b.html\">b</a> <a href=\"list.php?id=1\">l</a>"
+                    + "<a href=\"css/site.css\">c</a><a href=\"js/app.js\">j</a><a href=\"images/logo.png\">i</a>"
+                    + "<a href=\"javascript:void(0)\">x</a><a href=\"mailto:me@example.com\">m</a></body></html>";
+                site.Add("/index.html", "text/html; charset=utf-8", page)
+                    .Add("/news/a.html", "text/html; charset=utf-8", "<html>A</html>")
+                    .Add("/news/b.html", "text/html; charset=utf-8", "<html>B</html>")
+                    .Add("/list.php", "text/html; charset=utf-8", "<html>L</html>")
+                    .Add("/css/site.css", "text/css", "body{background:url(img/bg.png)}")
+                    .Add("/css/img/bg.png", "image/png", "BG")
+                    .Add("/js/app.js", "text/javascript", "var a;")
+                    .Add("/images/logo.png", "image/png", "LOGO");
+                string folder = Ui.TempFolder();
+                Comm.api = new LordaToAPI();
+                using (var batch = new BatDownLoadFrm(site.Url + "index.html", folder))
+                {
+                    batch.Show();
+                    ListView list = Ui.Field<ListView>(batch, "listHtmlFile");
+                    Func<string[]> listed = () => list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
+
+                    Ui.Click(batch, "btnFetchPage");
+                    Ui.WaitFor(() => Ui.Field<Thread>(batch, "thread_0") == null);
+                    string[] all = { site.Url + "news/a.html", site.Url + "news/b.html", site.Url + "list.php?id=1" };
+                    Assert.Equal(all, listed());
+
+                    Ui.Field<TextBox>(batch, "txtSpecialKeys").Text = "list|nothing";
+                    Ui.Click(batch, "btnSpecialKeys");
+                    Assert.Equal(all.Take(2), listed());
+                    Ui.Field<TextBox>(batch, "txtSame").Text = "news/";
+                    Ui.Click(batch, "button2");
+                    Assert.Equal(all.Take(1), listed());
+                    Ui.Click(batch, "btnReBack");
+                    Assert.Equal(all, listed());
+
+                    Ui.Click(batch, "btnALLDownload");
+                    Ui.WaitFor(() => Ui.Field<Thread>(batch, "thread_1") == null);
+                }
+                string host = Path.Combine(folder, "127.0.0.1");
+                Assert.Equal(page, File.ReadAllText(Path.Combine(host, "index.html")));
+                Assert.Equal("<html>A</html>", File.ReadAllText(Path.Combine(host, "news", "a.html")));
+                Assert.Equal("<html>B</html>", File.ReadAllText(Path.Combine(host, "news", "b.html")));
+                Assert.Contains("<html>L</html>", Directory.GetFiles(host, "index??.html").Select(File.ReadAllText));
+                Assert.Equal("body{background:url(img/bg.png)}", File.ReadAllText(Path.Combine(host, "css", "site.css")));
+                Assert.Equal("BG", File.ReadAllText(Path.Combine(host, "css", "img", "bg.png")));
+                Assert.Equal("var a;", File.ReadAllText(Path.Combine(host, "js", "app.js")));
+                Assert.Equal("LOGO", File.ReadAllText(Path.Combine(host, "images", "logo.png")));
+            }
+        }
+
+        [Fact]
+        public void DownOption_builds_the_folders_and_keeps_the_edited_html()
+        {
+            string[] before = { AllConfig.htmlbg_folder, AllConfig.cssbg_folder, AllConfig.css_folder, AllConfig.images_folder, AllConfig.js_folder, AllConfig.swf_folder };
+            Func<string[]> folders = () => new[] { AllConfig.htmlbg_folder, AllConfig.cssbg_folder, AllConfig.css_folder, AllConfig.images_folder, AllConfig.js_folder, AllConfig.swf_folder };
+            try
+            {
+                Comm.ContainerHtml = "<p>page</p>";
+                using (var option = new DownOption())
+                {
+                    option.Show();
+                    KryptonTextBox html = Ui.Field<KryptonTextBox>(option, "txtContainerHtml");
+                    Assert.Equal("<p>page</p>", html.Text);
+                    Ui.Field<KryptonTextBox>(option, "txtBasefolder").Text = " ";
+                    html.Text = "  ";
+                    Ui.Click(option, "btnOK");
+                    Assert.Equal(before, folders());
+                    Assert.Equal("<p>page</p>", Comm.ContainerHtml);
+
+                    Ui.Field<KryptonTextBox>(option, "txtBasefolder").Text = "assets";
+                    Ui.Field<KryptonTextBox>(option, "txtCssFolder").Text = "styles";
+                    html.Text = " <p>edited</p> ";
+                    Ui.Click(option, "btnOK");
+                    Assert.Equal(DialogResult.OK, option.DialogResult);
+                }
+                Assert.Equal(new[] { "assets/images/img/", "assets/styles/img/", "assets/styles/", "assets/images/", "assets/js/", "assets/swf/" }, folders());
+                Assert.Equal("<p>edited</p>", Comm.ContainerHtml);
+            }
+            finally
+            {
+                AllConfig.htmlbg_folder = before[0];
+                AllConfig.cssbg_folder = before[1];
+                AllConfig.css_folder = before[2];
+                AllConfig.images_folder = before[3];
+                AllConfig.js_folder = before[4];
+                AllConfig.swf_folder = before[5];
+            }
+        }
+    }
+}
