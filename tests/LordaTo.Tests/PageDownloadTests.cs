@@ -124,6 +124,25 @@ namespace LordaTo.Tests
         }
 
         [Fact]
+        public void A_link_written_as_an_absolute_address_is_downloaded_only_with_outlink()
+        {
+            using (var site = new TestSite().Add("/far.png", "image/png", "FAR"))
+            {
+                string dir = Ui.TempFolder() + "\\";
+                string url = site.Url + "far.png";
+                var list = new Dictionary<string, string>();
+
+                Assert.True(Comm.Download(url, url, dir, "", ref list, SaveType.Custom, LinkType.Relative, false, FileType.Image));
+                Assert.Empty(list);
+                Assert.False(Directory.Exists(dir + "style"));
+
+                Assert.True(Comm.Download(url, url, dir, "", ref list, SaveType.Custom, LinkType.Relative, true, FileType.Image));
+                Assert.Equal("style/images/far.png", list[url]);
+                Assert.Equal("FAR", File.ReadAllText(dir + "style/images/far.png"));
+            }
+        }
+
+        [Fact]
         public void Only_quoted_or_bracketed_links_longer_than_four_characters_are_rewritten()
         {
             using (var site = new TestSite().Add("/page.html", "text/html; charset=utf-8", "<p>site</p>"))
