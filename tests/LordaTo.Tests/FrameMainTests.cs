@@ -171,7 +171,7 @@ namespace LordaTo.Tests
                     Func<string[]> listed = () => list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
 
                     Ui.Click(batch, "btnFetchPage");
-                    Ui.WaitFor(() => Ui.Field<Thread>(batch, "thread_0") == null);
+                    Ui.Join(batch, "thread_0");
                     string[] all = { site.Url + "news/a.html", site.Url + "news/b.html", site.Url + "list.php?id=1" };
                     Assert.Equal(all, listed());
 
@@ -185,7 +185,7 @@ namespace LordaTo.Tests
                     Assert.Equal(all, listed());
 
                     Ui.Click(batch, "btnALLDownload");
-                    Ui.WaitFor(() => Ui.Field<Thread>(batch, "thread_1") == null);
+                    Ui.Join(batch, "thread_1");
                 }
                 string host = Path.Combine(folder, "127.0.0.1");
                 Assert.Equal(page, File.ReadAllText(Path.Combine(host, "index.html")));

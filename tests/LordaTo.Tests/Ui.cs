@@ -64,17 +64,16 @@ namespace LordaTo.Tests
             return () => text;
         }
 
-        public static void WaitFor(Func<bool> done, int seconds = 30)
+        /// <summary>
+        /// Waits for the form's worker thread to end. The worker sets the form's controls itself, so
+        /// this thread pumps no messages meanwhile: Mono's controls are not safe from two threads.
+        /// </summary>
+        public static void Join(object owner, string thread)
         {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!done())
+            Thread worker = Field<Thread>(owner, thread);
+            if (worker != null && !worker.Join(TimeSpan.FromSeconds(30)))
             {
-                if (DateTime.Now > end)
-                {
-                    throw new TimeoutException("The form did not finish in time.");
-                }
-                Application.DoEvents();
-                Thread.Sleep(20);
+                throw new TimeoutException("The form did not finish in time.");
             }
         }
 
