@@ -92,6 +92,7 @@ namespace LordaTo.Tests
 
                 Assert.Equal(new[] { "127.0.0.1/shop/index.html", "127.0.0.1/shop/theme/app.js", "127.0.0.1/shop/theme/img/bg.png", "127.0.0.1/shop/theme/logo.png",
                     "127.0.0.1/shop/theme/main.css", "127.0.0.1/shop/theme/print.css", "127.0.0.1/top.png" }, Files(folder));
+                Assert.Contains("<link rel=\"stylesheet\" href=\"main.css\">", File.ReadAllText(Path.Combine(folder, "127.0.0.1/shop/index.html")));
             }
         }
 

@@ -432,7 +432,8 @@ namespace LordaTo.api
                             filename = "index.css";
                         }
                         filename = ReNameFile(folder, filename, Replacelist);
-                        if (!Replacelist.ContainsKey(href))
+                        // In the site's own layout the link stays as it is, as in Download.
+                        if (savetype != SaveType.Origin && !Replacelist.ContainsKey(href))
                         {
                             Replacelist.Add(href, folder + filename);
                         }
