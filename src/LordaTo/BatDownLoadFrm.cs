@@ -67,9 +67,11 @@ namespace LordaTo
                         Match matchhref = regexhref.Match(t);
                         string t2 = matchhref.Value.ToLower();
                         // Links to stylesheets, scripts, images, javascript: and mailto: are left
-                        // out. Only candidate sub-pages stay in the list.
+                        // out, whatever their case. Only candidate sub-pages stay in the list.
                         if (!t2.Contains(".css") && !t2.Contains(".js") && !t2.Contains(".gif") && !t2.Contains(".jpg") && !t2.Contains(".png") && !t2.Contains(".jpeg") && !t2.Contains(".ico") && !t2.Contains("javascript:") && !t2.Contains("mailto:"))
                         {
+                            // The link itself keeps its case: paths on the server may depend on it.
+                            t2 = matchhref.Groups[1].Value;
                             t2 = t2.Replace("href=", "");
                             t2 = t2.Replace("\"", "");
                             t2 = t2.Replace("'", "");
@@ -80,7 +82,7 @@ namespace LordaTo
                                 t2 = uri2.ToString();
                             }
 
-                            // list_0 holds each link once, lowercased, in page order. It is the
+                            // list_0 holds each link once, as written, in page order. It is the
                             // full set that btnReBack restores after filtering.
                             if (!list_0.Contains(t2))
                             {
@@ -120,11 +122,16 @@ namespace LordaTo
             else
             {
                 // Open, copy and analyse act only on SelectedItems[0], so the first two are
-                // disabled when several rows are selected.
+                // disabled when several rows are selected, and enabled again for one.
                 if (this.listHtmlFile.SelectedItems.Count > 1)
                 {
                     this.contextMenuStrip1.Items[0].Enabled = false;
                     this.contextMenuStrip1.Items[1].Enabled = false;
+                }
+                else
+                {
+                    this.contextMenuStrip1.Items[0].Enabled = true;
+                    this.contextMenuStrip1.Items[1].Enabled = true;
                 }
                 this.contextMenuStrip1.Enabled = true;
             }
@@ -235,11 +242,11 @@ namespace LordaTo
         {
             //分析url中的标记
             this.lblTip.Text = "正在分析网页" + string_0;
+            this.cssList.Clear();
             try
             {
                 Encoding encoding = method_5(string_0);
                 string htmlstr = Comm.Html(string_0, encoding);
-                string htmlstr2 = htmlstr.ToLower();
                 lblTip.Text = "发现" + string_0;
                 string hrefpattern = "<(link|script|embed).+?(href|src)=.+?>";
                 string text = string_0;
@@ -256,8 +263,9 @@ namespace LordaTo
                 string text5 = this.txtFolder.Text.Trim().StartsWith("\\") ? this.txtFolder.Text.Trim() : (this.txtFolder.Text.Trim() + "\\");
                 string cssurlpattern = "(?is)(?<=[\\s\\S]*url\\()[^)]+(?=\\))";
                 // Quotes are stripped so that url("a.png") and url('a.png') yield the bare path
-                // that the url\( lookbehind pattern captures.
-                string input = htmlstr2;
+                // that the url\( lookbehind pattern captures. The links keep their case, as the
+                // patterns below ignore it.
+                string input = htmlstr;
                 input = input.Replace("\"", "");
                 input = input.Replace("'", "");
                 IList<string> list_ = this.method_4(input, cssurlpattern);
@@ -273,12 +281,12 @@ namespace LordaTo
                 //下载所有@import引用的css文件
                 string @importpattern = "import\\s+[^(\\']*[(\\']+([^)\\']+)";
                 Regex regexStart = new Regex(@importpattern, RegexOptions.IgnoreCase);
-                MatchCollection matchsStart = regexStart.Matches(htmlstr2);
+                MatchCollection matchsStart = regexStart.Matches(htmlstr);
                 //遍历所有符合要求的样式
                 for (var i = 0; i < matchsStart.Count; i++)
                 {
                     Match matchs = matchsStart[i];
-                    string t_ = matchs.Value.ToLower();
+                    string t_ = matchs.Groups[1].Value;
                     t_ = t_.Replace("import", "");
                     t_ = t_.Replace("url", "");
                     t_ = t_.Replace("(", "");
@@ -300,7 +308,7 @@ namespace LordaTo
                 //获取所有有links或scripts标记的部分
                 string matchpattern = hrefpattern;
                 Regex regexMatch = new Regex(matchpattern, RegexOptions.IgnoreCase);
-                MatchCollection matchsMath = regexMatch.Matches(htmlstr2);
+                MatchCollection matchsMath = regexMatch.Matches(htmlstr);
                 //遍历所有符合要求的样式
                 for (var i = 0; i < matchsMath.Count; i++)
                 {
@@ -308,11 +316,12 @@ namespace LordaTo
                     string t_ = matchs.Value;
 
                     //提取HREF页面链接
-                    Regex regexHref = new Regex("href=[\"'](.*?)[\"']");
+                    Regex regexHref = new Regex("href=[\"'](.*?)[\"']", RegexOptions.IgnoreCase);
                     Match matchHref = regexHref.Match(t_);
                     string t_href = matchHref.Value.ToLower();
                     if (t_href.Contains(".css"))
                     {
+                        t_href = matchHref.Groups[1].Value;
                         t_href = t_href.Replace("href=", "");
                         t_href = t_href.Replace("\"", "");
                         t_href = t_href.Replace("'", "");
@@ -330,11 +339,12 @@ namespace LordaTo
                     }
 
                     //提取SRC页面链接
-                    Regex regexSrc = new Regex("src=[\"'](.*?)[\"']");
+                    Regex regexSrc = new Regex("src=[\"'](.*?)[\"']", RegexOptions.IgnoreCase);
                     Match matchSrc = regexSrc.Match(t_);
                     string t_src = matchSrc.Value.ToLower();
                     if (t_src.Contains(".js") || t_src.Contains(".swf"))
                     {
+                        t_src = matchSrc.Groups[1].Value;
                         t_src = t_src.Replace("src=", "");
                         t_src = t_src.Replace("\"", "");
                         t_src = t_src.Replace("'", "");
@@ -354,16 +364,17 @@ namespace LordaTo
                 //分析网页中的图片
                 this.lblTip.Text = "正在分析网页中的图片...";
                 string match2pattern = "src=(.*?)[^>]*?>";
-                IList<string> list = this.method_4(htmlstr2, match2pattern);
+                IList<string> list = this.method_4(htmlstr, match2pattern);
                 foreach (string t in list)
                 {
                     Uri uri3;
-                    Regex regex = new Regex("src=[\"'](.*?)[\"']");
+                    Regex regex = new Regex("src=[\"'](.*?)[\"']", RegexOptions.IgnoreCase);
                     Match match = regex.Match(t);
 
                     string t2 = match.Value.ToLower();
                     if (t2.Contains(".jpg") || t2.Contains(".gif") || t2.Contains(".png"))
                     {
+                        t2 = match.Groups[1].Value;
                         t2 = t2.Replace("src=", "");
                         t2 = t2.Replace("\"", "");
                         t2 = t2.Replace("'", "");
@@ -428,10 +439,16 @@ namespace LordaTo
         /// <summary>
         /// Fetches a stylesheet and downloads every url() it references, relative to the
         /// stylesheet's own folder, not the page's. A reference containing ".css" is followed
-        /// recursively as a nested import and is also downloaded.
+        /// recursively as a nested import and is also downloaded. A stylesheet already read for
+        /// this page is not read again, so stylesheets that import each other end.
         /// </summary>
         private void method_2(string string_0, Encoding encoding_0, string string_1)
         {
+            if (this.cssList.Contains(string_0))
+            {
+                return;
+            }
+            this.cssList.Add(string_0);
             this.lblTip.Text = "正在提取css中背景图片...";
             try
             {
@@ -513,10 +530,13 @@ namespace LordaTo
         {
             //生成目录
             string baseDir = dir;
-            BatDownLoadFrm.smethod_0(ref url, ref dir);
+            // The folder and the file name come from the address without its query; the requests
+            // below keep it.
+            string path = url;
+            BatDownLoadFrm.smethod_0(ref path, ref dir);
 
             this.AllBytes = Comm.GetFileSize(url); //计算返回数据长度   
-            var text = url.Substring(url.LastIndexOf("/") + 1);
+            var text = path.Substring(path.LastIndexOf("/") + 1);
             // baseDir keeps the root from before smethod_0 rewrote dir. The containment check has
             // to compare against that root, not the derived folder.
             if (!BatDownLoadFrm.smethod_1(baseDir, dir + text))
@@ -552,9 +572,9 @@ namespace LordaTo
                 catch
                 {
                     // If the temp file cannot be opened, it is deleted and the download restarts
-                    // from zero by calling this method again.
+                    // from zero by calling this method again with the root folder.
                     File.Delete(tempFile);
-                    this.Download(url, dir);
+                    this.Download(url, baseDir);
                     return;
                 }
             }
@@ -563,13 +583,14 @@ namespace LordaTo
                 fileStream = new FileStream(tempFile, FileMode.Create);
                 startPos = 0L;
             }
+            Stream stream = null;
             try
             {
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
                 if (startPos > 0L)
                     httpWebRequest.AddRange((int)startPos);
 
-                Stream stream = httpWebRequest.GetResponse().GetResponseStream();
+                stream = httpWebRequest.GetResponse().GetResponseStream();
 
                 this.Restbytes = httpWebRequest.GetResponse().ContentLength;
 
@@ -592,8 +613,9 @@ namespace LordaTo
                 stream.Close();
 
 
-                //改名
+                //改名: an older file of another size gives way to the new one
                 FileInfo fileInfo = new FileInfo(tempFile);
+                File.Delete(tempFile.Replace(".tmp!", ""));
                 fileInfo.MoveTo(tempFile.Replace(".tmp!", ""));
 
                 Console.WriteLine("下载完成");
@@ -603,6 +625,10 @@ namespace LordaTo
             catch (Exception)
             {
                 fileStream.Close();
+                if (stream != null)
+                {
+                    stream.Close();
+                }
             }
         }
 
@@ -641,6 +667,12 @@ namespace LordaTo
             this.lblTip.Text = "操作中止!";
             if (this.thread_1 != null && this.thread_1.IsAlive)
             {
+                // A paused worker is resumed first: a suspended thread can't be aborted. Paused
+                // while it waits for a response, its state also holds WaitSleepJoin.
+                if ((this.thread_1.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
+                {
+                    this.thread_1.Resume();
+                }
                 if (this.thread_1.ThreadState == System.Threading.ThreadState.Running || this.thread_1.ThreadState == System.Threading.ThreadState.WaitSleepJoin)
                 {
                     this.thread_1.Interrupt();       //中断线程
@@ -685,6 +717,12 @@ namespace LordaTo
         {
             if (this.thread_1 != null && this.thread_1.IsAlive)
             {
+                // A paused worker is resumed first: a suspended thread can't be aborted. Paused
+                // while it waits for a response, its state also holds WaitSleepJoin.
+                if ((this.thread_1.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
+                {
+                    this.thread_1.Resume();
+                }
                 this.thread_1.Abort(); //中止线程
                 this.thread_1 = null;
             }
@@ -702,7 +740,7 @@ namespace LordaTo
             {
                 foreach (ListViewItem list in this.listHtmlFile.Items)
                 {
-                    if (list.SubItems[1].Text.Contains(s.ToLower()))
+                    if (list.SubItems[1].Text.ToLower().Contains(s.ToLower()))
                     {
                         list.Remove();
                     }
@@ -719,7 +757,7 @@ namespace LordaTo
             int num = 0;
             foreach (ListViewItem list in this.listHtmlFile.Items)
             {
-                if (list.SubItems[1].Text.Contains(txtSame.Text.Trim().ToLower()))
+                if (list.SubItems[1].Text.ToLower().Contains(txtSame.Text.Trim().ToLower()))
                 {
                     if (num > 0)
                     {
@@ -1220,6 +1258,7 @@ namespace LordaTo
         private Thread thread_0;
         private List<string> list_0;
         private Thread thread_1;
+        private List<string> cssList = new List<string>();
         public long Restbytes;
         public long lastlength;
         public long Downbytes;

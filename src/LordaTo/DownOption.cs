@@ -87,12 +87,14 @@ namespace LordaTo
 
         private void btnBrowser_Click(object sender, EventArgs e)
         {
-            BrowserFrm frm = new BrowserFrm();
-            if (frm.ShowDialog() == DialogResult.OK)
+            using (BrowserFrm frm = new BrowserFrm())
             {
-                // Reload the box only on OK, when BrowserFrm is expected to have refreshed
-                // Comm.ContainerHtml.
-                this.txtContainerHtml.Text = Comm.ContainerHtml;
+                if (frm.ShowDialog() == DialogResult.OK)
+                {
+                    // Reload the box only on OK, when BrowserFrm is expected to have refreshed
+                    // Comm.ContainerHtml.
+                    this.txtContainerHtml.Text = Comm.ContainerHtml;
+                }
             }
         }
 

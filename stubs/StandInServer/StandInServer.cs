@@ -2,10 +2,10 @@
 // every login), the web service (GetUpdateVersion refuses every version) and the page helper
 // sdk.ashx?ac=gethtml, which fetches a page, reads it in the named encoding and answers in UTF-8.
 using System;
+using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml;
 
@@ -66,7 +66,7 @@ namespace StandInServer
                 if (path.EndsWith(".ashx"))
                 {
                     contentType = "text/html; charset=utf-8";
-                    body = GetHtml(context.Request.Url.Query);
+                    body = GetHtml(context.Request.QueryString);
                 }
                 else
                 {
@@ -121,22 +121,21 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// ac=gethtml: the url is the rest of the query after "url=", unescaped as the program sends
-        /// it. The page is read in the named encoding, else as UTF-8.
+        /// ac=gethtml: the url and encoding are query values, unescaped as a web handler reads
+        /// them. The page is read in the named encoding, else as UTF-8.
         /// </summary>
-        private static string GetHtml(string query)
+        private static string GetHtml(NameValueCollection query)
         {
-            Match url = Regex.Match(query, "[?&]url=(.*)$");
-            Match encoding = Regex.Match(query, "[?&]encoding=([^&]*)");
-            if (!query.Contains("ac=gethtml") || !url.Success)
+            string url = query["url"];
+            if (query["ac"] != "gethtml" || string.IsNullOrEmpty(url))
             {
                 throw new ArgumentException("ac=gethtml with a url is needed");
             }
-            var request = (HttpWebRequest)WebRequest.Create(url.Groups[1].Value);
+            var request = (HttpWebRequest)WebRequest.Create(url);
             request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             using (var response = (HttpWebResponse)request.GetResponse())
             {
-                string name = encoding.Success ? Uri.UnescapeDataString(encoding.Groups[1].Value) : "";
+                string name = query["encoding"] ?? "";
                 using (var reader = new StreamReader(response.GetResponseStream(), name == "" ? Encoding.UTF8 : Encoding.GetEncoding(name)))
                 {
                     return reader.ReadToEnd();

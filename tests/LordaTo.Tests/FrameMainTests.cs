@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 using LordaTo.api;
@@ -149,18 +153,20 @@ namespace LordaTo.Tests
         {
             using (var site = new TestSite())
             {
-                string page = "<html><head><link rel=\"stylesheet\" href=\"css/site.css\"><script src=\"js/app.js\"></script></head><body>"
-                    + "<img src=\"images/logo.png\"><a href=\"news/a.html\">a</a> <a href=\"news/b.html\">b</a> <a href=\"list.php?id=1\">l</a>"
-                    + "<a href=\"css/site.css\">c</a><a href=\"js/app.js\">j</a><a href=\"images/logo.png\">i</a>"
+                // Paths in mixed case, a stylesheet that only its query finds, two that import each other.
+                string page = "<html><head><link rel=\"stylesheet\" href=\"Css/Site.css?v=2\"><script src=\"js/app.js\"></script></head><body>"
+                    + "<img src=\"Images/Logo.png\"><a href=\"News/A.html\">a</a> <a href=\"News/b.html\">b</a> <a href=\"list.php?id=1\">l</a>"
+                    + "<a href=\"Css/Site.css\">c</a><a href=\"js/app.js\">j</a><a href=\"Images/Logo.png\">i</a>"
                     + "<a href=\"javascript:void(0)\">x</a><a href=\"mailto:me@example.com\">m</a></body></html>";
                 site.Add("/index.html", "text/html; charset=utf-8", page)
-                    .Add("/news/a.html", "text/html; charset=utf-8", "<html>A</html>")
-                    .Add("/news/b.html", "text/html; charset=utf-8", "<html>B</html>")
+                    .Add("/News/A.html", "text/html; charset=utf-8", "<html>A</html>")
+                    .Add("/News/b.html", "text/html; charset=utf-8", "<html>B</html>")
                     .Add("/list.php", "text/html; charset=utf-8", "<html>L</html>")
-                    .Add("/css/site.css", "text/css", "body{background:url(img/bg.png)}")
-                    .Add("/css/img/bg.png", "image/png", "BG")
+                    .Add("/Css/Site.css?v=2", "text/css", "@import url(more.css);body{background:url(img/bg.png)}")
+                    .Add("/Css/more.css", "text/css", "@import url(Site.css?v=2);")
+                    .Add("/Css/img/bg.png", "image/png", "BG")
                     .Add("/js/app.js", "text/javascript", "var a;")
-                    .Add("/images/logo.png", "image/png", "LOGO");
+                    .Add("/Images/Logo.png", "image/png", "LOGO");
                 string folder = Ui.TempFolder();
                 Comm.api = new LordaToAPI();
                 using (var batch = new BatDownLoadFrm(site.Url + "index.html", folder))
@@ -171,8 +177,18 @@ namespace LordaTo.Tests
 
                     Ui.Click(batch, "btnFetchPage");
                     Ui.Join(batch, "thread_0");
-                    string[] all = { site.Url + "news/a.html", site.Url + "news/b.html", site.Url + "list.php?id=1" };
+                    string[] all = { site.Url + "News/A.html", site.Url + "News/b.html", site.Url + "list.php?id=1" };
                     Assert.Equal(all, listed());
+
+                    ContextMenuStrip menu = Ui.Field<ContextMenuStrip>(batch, "contextMenuStrip1");
+                    list.Items[0].Selected = list.Items[1].Selected = true;
+                    menu.Show(list, System.Drawing.Point.Empty);
+                    menu.Close();
+                    Assert.False(menu.Items[0].Enabled || menu.Items[1].Enabled);
+                    list.Items[1].Selected = false;
+                    menu.Show(list, System.Drawing.Point.Empty);
+                    menu.Close();
+                    Assert.True(menu.Items[0].Enabled && menu.Items[1].Enabled);
 
                     Ui.Field<TextBox>(batch, "txtSpecialKeys").Text = "list|nothing";
                     Ui.Click(batch, "btnSpecialKeys");
@@ -187,14 +203,40 @@ namespace LordaTo.Tests
                     Ui.Join(batch, "thread_1");
                 }
                 string host = Path.Combine(folder, "127.0.0.1");
+                // The names keep the site's case; MONO_IOMAP lets the reads below ignore it.
+                Assert.Equal(new[] { "Css/Site.css", "Css/img/bg.png", "Css/more.css", "Images/Logo.png", "News/A.html", "News/b.html", "index.html", "js/app.js" },
+                    Directory.GetFiles(host, "*", SearchOption.AllDirectories).Select(f => f.Substring(host.Length + 1))
+                        .Where(f => !Regex.IsMatch(f, "^index[0-9]{2}\\.html$")).OrderBy(f => f, StringComparer.Ordinal));
                 Assert.Equal(page, File.ReadAllText(Path.Combine(host, "index.html")));
-                Assert.Equal("<html>A</html>", File.ReadAllText(Path.Combine(host, "news", "a.html")));
-                Assert.Equal("<html>B</html>", File.ReadAllText(Path.Combine(host, "news", "b.html")));
+                Assert.Equal("<html>A</html>", File.ReadAllText(Path.Combine(host, "News", "A.html")));
+                Assert.Equal("<html>B</html>", File.ReadAllText(Path.Combine(host, "News", "b.html")));
                 Assert.Contains("<html>L</html>", Directory.GetFiles(host, "index??.html").Select(File.ReadAllText));
-                Assert.Equal("body{background:url(img/bg.png)}", File.ReadAllText(Path.Combine(host, "css", "site.css")));
-                Assert.Equal("BG", File.ReadAllText(Path.Combine(host, "css", "img", "bg.png")));
+                Assert.Equal("@import url(more.css);body{background:url(img/bg.png)}", File.ReadAllText(Path.Combine(host, "Css", "Site.css")));
+                Assert.Equal("BG", File.ReadAllText(Path.Combine(host, "Css", "img", "bg.png")));
                 Assert.Equal("var a;", File.ReadAllText(Path.Combine(host, "js", "app.js")));
-                Assert.Equal("LOGO", File.ReadAllText(Path.Combine(host, "images", "logo.png")));
+                Assert.Equal("LOGO", File.ReadAllText(Path.Combine(host, "Images", "Logo.png")));
+            }
+        }
+
+        [Fact]
+        public void Stop_ends_a_paused_batch_download()
+        {
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            Comm.api = new LordaToAPI();
+            using (var batch = new BatDownLoadFrm("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/", Ui.TempFolder()))
+            {
+                batch.Show();
+                Ui.Click(batch, "btnALLDownload");
+                Thread worker = Ui.Field<Thread>(batch, "thread_1");
+                // The page never comes: the worker waits for it while it is paused and stopped.
+                using (server.AcceptTcpClient())
+                {
+                    Ui.Click(batch, "btnPause");
+                    Ui.Click(batch, "btnStop");
+                    server.Stop();
+                }
+                Assert.True(worker.Join(TimeSpan.FromSeconds(20)), "The stopped worker is " + worker.ThreadState);
             }
         }
 
@@ -234,6 +276,20 @@ namespace LordaTo.Tests
                 AllConfig.images_folder = before[3];
                 AllConfig.js_folder = before[4];
                 AllConfig.swf_folder = before[5];
+            }
+        }
+
+        [Fact]
+        public void Browser_go_without_an_address_tells_why()
+        {
+            using (var browser = new BrowserFrm())
+            {
+                browser.Show();
+                Func<string> shown = Ui.AnswerMessageBox("OK");
+
+                Ui.Click(browser, "btnGO");
+
+                Assert.False(string.IsNullOrEmpty(shown()));
             }
         }
     }

@@ -212,6 +212,17 @@ namespace LordaTo.Tests
         }
 
         [Fact]
+        public void Html_asks_the_helper_for_the_whole_address()
+        {
+            StandIn.Start();
+            using (var site = new TestSite().Add("/page.php?a=1&b=2", "text/html; charset=utf-8", "WHOLE"))
+            {
+                Assert.Equal("WHOLE", Comm.Html(site.Url + "page.php?a=1&b=2", Encoding.UTF8));
+                Assert.Equal(new[] { "/page.php?a=1&b=2" }, site.Requests);
+            }
+        }
+
+        [Fact]
         public void StringDeCompress_unpacks_gzipped_utf16_text()
         {
             var packed = new MemoryStream();

@@ -85,7 +85,10 @@ namespace LordaTo.Tests
         }
     }
 
-    /// <summary>A small web site on 127.0.0.1 inside the test: path to content type and body.</summary>
+    /// <summary>
+    /// A small web site on 127.0.0.1 inside the test: path, with its query or without, to content
+    /// type and body. Requests holds each path with its query.
+    /// </summary>
     public sealed class TestSite : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
@@ -126,13 +129,13 @@ namespace LordaTo.Tests
                 {
                     return;
                 }
-                string path = context.Request.Url.AbsolutePath;
+                string path = context.Request.Url.PathAndQuery;
                 lock (Requests)
                 {
                     Requests.Add(path);
                 }
                 string[] page;
-                if (!Pages.TryGetValue(path, out page))
+                if (!Pages.TryGetValue(path, out page) && !Pages.TryGetValue(context.Request.Url.AbsolutePath, out page))
                 {
                     context.Response.StatusCode = 404;
                     context.Response.Close();

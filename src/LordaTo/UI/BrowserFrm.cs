@@ -105,22 +105,30 @@ namespace LordaTo.UI
 					base.DialogResult = DialogResult.OK;
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
-				MessageBox.Show("还没有输入网址");
+				MessageBox.Show(ex.Message);
 			}
 		}
 
 		private void btnGO_Click(object sender, EventArgs e)
 		{
 			string text = ((Control)txtUrl).Text.Trim();
-			if (!text.ToLower().Contains("http://") && !text.ToLower().Contains("https://"))
+			// An empty or malformed address makes Uri throw: the cause is shown and the page stays.
+			try
 			{
-				webBrowser1.Url = new Uri("http://" + text);
+				if (!text.ToLower().Contains("http://") && !text.ToLower().Contains("https://"))
+				{
+					webBrowser1.Url = new Uri("http://" + text);
+				}
+				else
+				{
+					webBrowser1.Url = new Uri(text);
+				}
 			}
-			else
+			catch (UriFormatException ex)
 			{
-				webBrowser1.Url = new Uri(text);
+				MessageBox.Show(ex.Message);
 			}
 		}
 

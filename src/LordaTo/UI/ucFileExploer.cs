@@ -88,6 +88,10 @@ namespace LordaTo.UI
 			}
 			foreach (FileInfo file in maindir.GetFiles())
 			{
+				if (file.Attributes.ToString().Contains("Hidden"))
+				{
+					continue;
+				}
 				TreeNode n = new TreeNode();
 				n.Text = file.Name;
 				string extname = file.Extension.ToLower().Replace(".", "");
@@ -127,65 +131,71 @@ namespace LordaTo.UI
 			}
 		}
 		/// <summary>
-		/// Same extension-to-icon table as the overload above; keep the two in step.
+		/// Same extension-to-icon table as the overload above; keep the two in step. A folder that
+		/// can't be read stays an empty node.
 		/// </summary>
 		private void AddNodes(TreeNode inTreeNode, DirectoryInfo inDir)
 		{
-			foreach (DirectoryInfo dir in inDir.GetDirectories())
+			try
 			{
-				if (dir.Attributes.ToString().Contains("Hidden"))
+				foreach (DirectoryInfo dir in inDir.GetDirectories())
 				{
-					continue;
+					if (dir.Attributes.ToString().Contains("Hidden"))
+					{
+						continue;
+					}
+					TreeNode inner = new TreeNode(dir.Name);
+
+					inner.Text = dir.Name;
+					inner.ImageIndex = inner.SelectedImageIndex = 0;
+					inTreeNode.Nodes.Add(inner);
+					AddNodes(inner, dir);
 				}
-				TreeNode inner = new TreeNode(dir.Name);
 
-				inner.Text = dir.Name;
-				inner.ImageIndex = inner.SelectedImageIndex = 0;
-				inTreeNode.Nodes.Add(inner);
-				AddNodes(inner, dir);
+				foreach (FileInfo file in inDir.GetFiles())
+				{
+
+					if (file.Attributes.ToString().Contains("Hidden"))
+					{
+						continue;
+					}
+					TreeNode n = new TreeNode(file.Name);
+					n.Text = file.Name;
+					string extname = file.Extension.ToLower().Replace(".", "");
+					switch (extname)
+					{
+						case "htm":
+						case "html":
+							n.ImageIndex = n.SelectedImageIndex = 2;
+							n.Tag = file.FullName;
+
+							break;
+						case "css":
+							//增加css文件
+							n.ImageIndex = n.SelectedImageIndex = 4;
+							n.Tag = file.FullName;
+							break;
+						case "js":
+							n.ImageIndex = n.SelectedImageIndex = 5;
+							n.Tag = file.FullName;
+							break;
+						case "xml":
+							n.ImageIndex = n.SelectedImageIndex = 6;
+							n.Tag = file.FullName;
+							break;
+						case "png":
+						case "gif":
+						case "jpg":
+						case "jpeg":
+							n.ImageIndex = n.SelectedImageIndex = 3;
+							break;
+					}
+					inTreeNode.Nodes.Add(n);
+				}
 			}
-
-			foreach (FileInfo file in inDir.GetFiles())
+			catch (UnauthorizedAccessException)
 			{
-
-				if (file.Attributes.ToString().Contains("Hidden"))
-				{
-					continue;
-				}
-				TreeNode n = new TreeNode(file.Name);
-				n.Text = file.Name;
-				string extname = file.Extension.ToLower().Replace(".", "");
-				switch (extname)
-				{
-					case "htm":
-					case "html":
-						n.ImageIndex = n.SelectedImageIndex = 2;
-						n.Tag = file.FullName;
-
-						break;
-					case "css":
-						//增加css文件
-						n.ImageIndex = n.SelectedImageIndex = 4;
-						n.Tag = file.FullName;
-						break;
-					case "js":
-						n.ImageIndex = n.SelectedImageIndex = 5;
-						n.Tag = file.FullName;
-						break;
-					case "xml":
-						n.ImageIndex = n.SelectedImageIndex = 6;
-						n.Tag = file.FullName;
-						break;
-					case "png":
-					case "gif":
-					case "jpg":
-					case "jpeg":
-						n.ImageIndex = n.SelectedImageIndex = 3;
-						break;
-				}
-				inTreeNode.Nodes.Add(n);
 			}
-
 		}
 		#endregion
 		/// <summary>
@@ -325,6 +335,7 @@ namespace LordaTo.UI
 		{
 			if (disposing && (components != null))
 			{
+				MiddleModule.eventSend -= new Send(MessagePort);
 				components.Dispose();
 			}
 			base.Dispose(disposing);

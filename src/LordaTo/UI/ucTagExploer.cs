@@ -58,7 +58,7 @@ namespace LordaTo.UI
 				panelout.AutoSize = true;
 				panelout.ButtonSpecs.AddRange(
 					new ButtonSpecHeaderGroup[] {
-                           new ButtonSpecHeaderGroup { Type = PaletteButtonSpecStyle.ArrowUp }
+                           new ButtonSpecHeaderGroup { Type = PaletteButtonSpecStyle.ArrowDown }
 						});
 				panelout.Size = new System.Drawing.Size(200, 503);
 
@@ -99,6 +99,8 @@ namespace LordaTo.UI
 				//out容器增加事件
 				panelout.MouseDown += new MouseEventHandler(panelout_MouseDown);
 
+				// Each group starts collapsed, with the down arrow that panelout_MouseDown gives
+				// a collapsed group.
 				panelout.Collapsed = true;
 				// The arrow does not toggle the group on its own; panelout_MouseDown does the
 				// toggling.

@@ -156,9 +156,9 @@ namespace LordaTo.api
                     {
                         str = encoding.BodyName;
                     }
-                    // The page is first asked of a local helper service; an empty answer or any
-                    // error falls back to a direct request.
-                    string url =string.Format("http://localhost:64473/sdk.ashx?ac=gethtml&encoding={0}&contenttype={1}&url={2}",str,"",strLink);
+                    // The page is first asked of a local helper service, the link escaped as one
+                    // query value; an empty answer or any error falls back to a direct request.
+                    string url =string.Format("http://localhost:64473/sdk.ashx?ac=gethtml&encoding={0}&contenttype={1}&url={2}",str,"",Uri.EscapeDataString(strLink));
                     HttpWebRequest req = WebRequest.Create(url) as HttpWebRequest;
                     req.Headers["Accept-Encoding"] = "gzip,deflate";
                     req.AutomaticDecompression = DecompressionMethods.GZip;
@@ -197,8 +197,8 @@ namespace LordaTo.api
 
         /// <summary>
         /// Expects Base64 text holding GZip data whose unpacked bytes are UTF-16 little-endian.
-        /// Each 4096-byte block is decoded on its own, so a character split across two blocks can
-        /// be garbled.
+        /// The data is read in 4096-byte blocks; the decoder keeps a byte or character split across
+        /// two blocks for the next one.
         /// </summary>
         public static string StringDeCompress(string strCompressed)
         {
@@ -206,6 +206,7 @@ namespace LordaTo.api
             int totalLength = 0;
             byte[] inputBytes = Convert.FromBase64String(strCompressed);
             byte[] writeData = new Byte[4096];
+            Decoder decoder = Encoding.Unicode.GetDecoder();
             Stream s2 = new System.IO.Compression.GZipStream(new MemoryStream(inputBytes), System.IO.Compression.CompressionMode.Decompress);
             while (true)
             {
@@ -213,7 +214,9 @@ namespace LordaTo.api
                 if (size > 0)
                 {
                     totalLength += size;
-                    sb.Append(Encoding.Unicode.GetString(writeData, 0, size));
+                    char[] chars = new char[decoder.GetCharCount(writeData, 0, size)];
+                    decoder.GetChars(writeData, 0, size, chars, 0);
+                    sb.Append(chars);
                 }
                 else
                 {
@@ -617,11 +620,11 @@ namespace LordaTo.api
                 {
                     string_0 = string_0.Remove(string_0.IndexOf("?"), string_0.Length - string_0.IndexOf("?"));
                 }
-                if (string_0.Contains("?"))
+                if (string_0.Contains("&"))
                 {
                     string_0 = string_0.Remove(string_0.IndexOf("&"), string_0.Length - string_0.IndexOf("&"));
                 }
-                if (string_0.Contains("?"))
+                if (string_0.Contains("#"))
                 {
                     string_0 = string_0.Remove(string_0.IndexOf("#"), string_0.Length - string_0.IndexOf("#"));
                 }

@@ -28,13 +28,16 @@ namespace LordaTo.api.mou18.com
 
         /// <summary>
         /// Saves url under dir in the site's own host/path layout; true when the file was written.
+        /// The folder and the file name come from the address without its query; the request
+        /// keeps it.
         /// </summary>
         public bool Download(string url, string dir)
         {
             try
             {
-                Comm.CreateHost(ref url, ref dir);
-                string file = dir + url.Substring(url.LastIndexOf("/") + 1);
+                string path = url;
+                Comm.CreateHost(ref path, ref dir);
+                string file = dir + path.Substring(path.LastIndexOf("/") + 1);
                 using (WebClient wc = new WebClient())
                 {
                     wc.DownloadFile(url, file);
