@@ -615,7 +615,7 @@ namespace LordaTo
 
                 //改名: an older file of another size gives way to the new one
                 FileInfo fileInfo = new FileInfo(tempFile);
-                File.Delete(tempFile.Replace(".tmp!", ""));
+                File.Delete(dir + text);
                 fileInfo.MoveTo(tempFile.Replace(".tmp!", ""));
 
                 Console.WriteLine("下载完成");
