@@ -18,16 +18,16 @@ namespace LordaTo
         //分析网页
         private void btnFetchPage_Click(object sender, EventArgs e)
         {
-            this.thread_0 = new Thread(new ThreadStart(this.method_0));
-            this.thread_0.Start();
+            this.fetchThread = new Thread(new ThreadStart(this.FetchChildLinks));
+            this.fetchThread.Start();
         }
 
         //分析网页子链接
-        private void method_0()
+        private void FetchChildLinks()
         {
             this.lblTip.Text = "正在分析网页子链接...";
-            // lock(this) keeps two analysis runs from clearing and refilling list_0 and the list
-            // view at the same time.
+            // lock(this) keeps two analysis runs from clearing and refilling linkList and the
+            // list view at the same time.
             lock (this)
             {
                 try
@@ -36,24 +36,24 @@ namespace LordaTo
                     // setting turns off the cross-thread check that would otherwise throw.
                     Control.CheckForIllegalCrossThreadCalls = false;
                     this.btnFetchPage.Enabled = false;
-                    this.list_0.Clear();
+                    this.linkList.Clear();
                     this.listHtmlFile.Items.Clear();
 
                     
                     //发起HTTP连接读取页面内容
-                    string htmlstr = LordaTo.api.Comm.Html(this.txtUrl.Text.Trim(), this.method_5(this.txtUrl.Text.Trim()));
+                    string htmlstr = LordaTo.api.Comm.Html(this.txtUrl.Text.Trim(), this.GetEncoding(this.txtUrl.Text.Trim()));
 
                     //匹配所有a标记
                     string hrefpattern = "<\\s*a\\shref=*[^>]*>([^<]|<(?!/a))*<\\s*/a\\s*>";
                     string pageurl = this.txtUrl.Text.Trim();
-                    int num = pageurl.LastIndexOf("//");
-                    int num2 = pageurl.LastIndexOf("/");
-                    string text2 = pageurl.Remove(num2, pageurl.Length - num2) + "/";
-                    if (num2 == num + 1)
+                    int doubleSlash = pageurl.LastIndexOf("//");
+                    int lastSlash = pageurl.LastIndexOf("/");
+                    string baseUrl = pageurl.Remove(lastSlash, pageurl.Length - lastSlash) + "/";
+                    if (lastSlash == doubleSlash + 1)
                     {
-                        text2 = pageurl + "/";
+                        baseUrl = pageurl + "/";
                     }
-                    Uri baseUri = new Uri(text2);
+                    Uri baseUri = new Uri(baseUrl);
                     Regex regex = new Regex(hrefpattern, RegexOptions.IgnoreCase);
                     //获取所有符合要求的子链接
                     MatchCollection matchs = regex.Matches(htmlstr);
@@ -82,20 +82,20 @@ namespace LordaTo
                                 t2 = uri2.ToString();
                             }
 
-                            // list_0 holds each link once, as written, in page order. It is the
+                            // linkList holds each link once, as written, in page order. It is the
                             // full set that btnReBack restores after filtering.
-                            if (!list_0.Contains(t2))
+                            if (!linkList.Contains(t2))
                             {
-                                list_0.Add(t2);
+                                linkList.Add(t2);
                             }
                         }
                     }
 
                     //显示分析过的子链接
-                    for (var i = 0; i < list_0.Count; i++)
+                    for (var i = 0; i < linkList.Count; i++)
                     {
                         ListViewItem lvi = new ListViewItem((i + 1).ToString());
-                        lvi.SubItems.Add(list_0[i]);
+                        lvi.SubItems.Add(linkList[i]);
                         this.listHtmlFile.Items.Add(lvi);
                     }
 
@@ -110,7 +110,7 @@ namespace LordaTo
             }
 
             this.btnFetchPage.Enabled = true;
-            this.thread_0 = null;
+            this.fetchThread = null;
         }
 
         private void contextMenuStrip1_Opening(object sender, System.ComponentModel.CancelEventArgs e)
@@ -163,9 +163,9 @@ namespace LordaTo
         //浏览下载文件夹
         private void btnBrowser_Click(object sender, EventArgs e)
         {
-            if (folderBrowserDialog_0.ShowDialog() == DialogResult.OK)
+            if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
             {
-                txtFolder.Text = folderBrowserDialog_0.SelectedPath;
+                txtFolder.Text = folderBrowserDialog1.SelectedPath;
             }
         }
         //分析该网页
@@ -188,36 +188,36 @@ namespace LordaTo
         /// <summary>
         /// 自动生成下载文件目录
         /// </summary>
-        private static void smethod_0(ref string string_0, ref string string_1)
+        private static void CreateHost(ref string url, ref string dir)
         {
             try
             {
-                if (string_0.Contains("?"))
+                if (url.Contains("?"))
                 {
-                    string_0 = string_0.Remove(string_0.IndexOf("?"), string_0.Length - string_0.IndexOf("?"));
+                    url = url.Remove(url.IndexOf("?"), url.Length - url.IndexOf("?"));
                 }
-                if (!string_1.EndsWith("\\"))
+                if (!dir.EndsWith("\\"))
                 {
-                    string_1 = string_1.Replace("/", "") + "\\";
+                    dir = dir.Replace("/", "") + "\\";
                 }
-                Uri uri = new Uri(string_0);
+                Uri uri = new Uri(url);
 
-                string text = uri.Host + "\\";
-                string text2 = string_0.Replace("//", "");
-                int num = text2.IndexOf("/");
-                int num2 = text2.LastIndexOf("/");
-                text2 = text2.Substring(num + 1, num2 - num);
-                text2 = text2.Replace("/", "\\");
+                string host = uri.Host + "\\";
+                string path = url.Replace("//", "");
+                int firstSlash = path.IndexOf("/");
+                int lastSlash = path.LastIndexOf("/");
+                path = path.Substring(firstSlash + 1, lastSlash - firstSlash);
+                path = path.Replace("/", "\\");
                 // The folder is only created and adopted when it resolves inside the chosen root.
-                // Otherwise string_1 is left as the root.
-                if (!BatDownLoadFrm.smethod_1(string_1, string_1 + text + text2))
+                // Otherwise dir is left as the root.
+                if (!BatDownLoadFrm.IsInFolder(dir, dir + host + path))
                 {
                     return;
                 }
-                string_1 = string_1 + text + text2;
-                if (!Directory.Exists(string_1))
+                dir = dir + host + path;
+                if (!Directory.Exists(dir))
                 {
-                    Directory.CreateDirectory(string_1);
+                    Directory.CreateDirectory(dir);
                 }
             }
             catch
@@ -228,39 +228,39 @@ namespace LordaTo
         /// <summary>
         /// 判断路径是否位于指定目录之内
         /// </summary>
-        private static bool smethod_1(string string_0, string string_1)
+        private static bool IsInFolder(string folder, string path)
         {
-            string root = Path.GetFullPath(string_0);
+            string root = Path.GetFullPath(folder);
             if (!root.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
                 root += Path.DirectorySeparatorChar;
             }
-            return Path.GetFullPath(string_1).StartsWith(root, StringComparison.OrdinalIgnoreCase);
+            return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 
-        private void method_1(string string_0)
+        private void DownloadPage(string url)
         {
             //分析url中的标记
-            this.lblTip.Text = "正在分析网页" + string_0;
+            this.lblTip.Text = "正在分析网页" + url;
             this.cssList.Clear();
             try
             {
-                Encoding encoding = method_5(string_0);
-                string htmlstr = Comm.Html(string_0, encoding);
-                lblTip.Text = "发现" + string_0;
+                Encoding encoding = GetEncoding(url);
+                string htmlstr = Comm.Html(url, encoding);
+                lblTip.Text = "发现" + url;
                 string hrefpattern = "<(link|script|embed).+?(href|src)=.+?>";
-                string text = string_0;
-                // Same base-URI rule as in method_0. num and num2 are reused further down to
-                // decide the saved file name, so keep them unchanged until the page is saved.
-                int num = text.LastIndexOf("//");
-                int num2 = text.LastIndexOf("/");
-                string text2 = text.Remove(num2, text.Length - num2) + "/";
-                if (num2 == num + 1)
+                // Same base-URI rule as in FetchChildLinks. doubleSlash and lastSlash are reused
+                // further down to decide the saved file name, so keep them unchanged until the page
+                // is saved.
+                int doubleSlash = url.LastIndexOf("//");
+                int lastSlash = url.LastIndexOf("/");
+                string baseUrl = url.Remove(lastSlash, url.Length - lastSlash) + "/";
+                if (lastSlash == doubleSlash + 1)
                 {
-                    text2 = text + "/";
+                    baseUrl = url + "/";
                 }
-                Uri baseUri = new Uri(text2);
-                string text5 = this.txtFolder.Text.Trim().StartsWith("\\") ? this.txtFolder.Text.Trim() : (this.txtFolder.Text.Trim() + "\\");
+                Uri baseUri = new Uri(baseUrl);
+                string folder = this.txtFolder.Text.Trim().StartsWith("\\") ? this.txtFolder.Text.Trim() : (this.txtFolder.Text.Trim() + "\\");
                 string cssurlpattern = "(?is)(?<=[\\s\\S]*url\\()[^)]+(?=\\))";
                 // Quotes are stripped so that url("a.png") and url('a.png') yield the bare path
                 // that the url\( lookbehind pattern captures. The links keep their case, as the
@@ -268,12 +268,12 @@ namespace LordaTo
                 string input = htmlstr;
                 input = input.Replace("\"", "");
                 input = input.Replace("'", "");
-                IList<string> list_ = this.method_4(input, cssurlpattern);
-                for (var i = 0; i < list_.Count; i++)
+                IList<string> urls = this.GetDistinctMatches(input, cssurlpattern);
+                for (var i = 0; i < urls.Count; i++)
                 {
-                    Uri uri2 = new Uri(baseUri, list_[i]);
+                    Uri uri2 = new Uri(baseUri, urls[i]);
                     this.lblTip.Text = "下载网页中的背景图片:" + uri2.ToString();
-                    Comm.api.Download(uri2.ToString(), text5);
+                    Comm.api.Download(uri2.ToString(), folder);
                 }
 
 
@@ -300,14 +300,13 @@ namespace LordaTo
                         t_ = uri4.ToString();
                     }
                     this.lblTip.Text = "正在下载@import中的css文件:" + t_;
-                    this.Download(t_, text5);
-                    this.method_2(t_, encoding, text5);
+                    this.Download(t_, folder);
+                    this.DownloadCssImages(t_, encoding, folder);
                 }
 
 
                 //获取所有有links或scripts标记的部分
-                string matchpattern = hrefpattern;
-                Regex regexMatch = new Regex(matchpattern, RegexOptions.IgnoreCase);
+                Regex regexMatch = new Regex(hrefpattern, RegexOptions.IgnoreCase);
                 MatchCollection matchsMath = regexMatch.Matches(htmlstr);
                 //遍历所有符合要求的样式
                 for (var i = 0; i < matchsMath.Count; i++)
@@ -334,8 +333,8 @@ namespace LordaTo
                         this.lblTip.Text = "正在下载css文件:" + t_href;
 
 
-                        this.Download(t_href, text5);
-                        this.method_2(t_href, encoding, text5);
+                        this.Download(t_href, folder);
+                        this.DownloadCssImages(t_href, encoding, folder);
                     }
 
                     //提取SRC页面链接
@@ -355,7 +354,7 @@ namespace LordaTo
                             t_src = uri4.ToString();
                         }
 
-                        Comm.api.Download(t_src, text5);
+                        Comm.api.Download(t_src, folder);
                     }
                 }
                 //↑↑分析网页中相应的元素
@@ -364,7 +363,7 @@ namespace LordaTo
                 //分析网页中的图片
                 this.lblTip.Text = "正在分析网页中的图片...";
                 string match2pattern = "src=(.*?)[^>]*?>";
-                IList<string> list = this.method_4(htmlstr, match2pattern);
+                IList<string> list = this.GetDistinctMatches(htmlstr, match2pattern);
                 foreach (string t in list)
                 {
                     Uri uri3;
@@ -385,7 +384,7 @@ namespace LordaTo
                             t2 = uri3.ToString();
                         } ;
                         this.lblTip.Text = "正在下载网页中的图片:" + t2;
-                        Comm.api.Download(t2, text5);
+                        Comm.api.Download(t2, folder);
                     }
                 }
                 //↑↑分析网页中的图片
@@ -393,7 +392,7 @@ namespace LordaTo
 
                 //保存网页
                 this.lblTip.Text = "正在保存网页源文件...";
-                string pageUrl = string_0;
+                string pageUrl = url;
                 {
                     string t2 = pageUrl;
                     //获取文件名
@@ -402,7 +401,7 @@ namespace LordaTo
                     // and that segment is not empty, has no "?" and does not start with "&". For
                     // example "news.php" and "news" both become "news.html". Any other URL becomes
                     // "index" plus the current hundredths of a second, such as "index37.html".
-                    if (num2 != num + 1 && !(t2 == "") && !t2.Contains("?") && !t2.StartsWith("&"))
+                    if (lastSlash != doubleSlash + 1 && !(t2 == "") && !t2.Contains("?") && !t2.StartsWith("&"))
                     {
                         if (t2.IndexOf('.') < 0)
                         {
@@ -417,14 +416,14 @@ namespace LordaTo
                     {
                         t2 = "index" + System.DateTime.Now.ToString("ff") + ".html";
                     }
-                    string baseFolder = text5;
-                    // The page goes into the same host/path folder as its resources. text5 is
-                    // replaced by that folder, so baseFolder holds the root for the containment
-                    // check.
-                    BatDownLoadFrm.smethod_0(ref pageUrl, ref text5);
-                    if (BatDownLoadFrm.smethod_1(baseFolder, text5 + t2))
+                    string baseFolder = folder;
+                    // The page goes into the same host/path folder as its resources. folder is
+                    // replaced by that host/path folder, so baseFolder holds the root for the
+                    // containment check.
+                    BatDownLoadFrm.CreateHost(ref pageUrl, ref folder);
+                    if (BatDownLoadFrm.IsInFolder(baseFolder, folder + t2))
                     {
-                        Comm.WriteFile(text5 + t2, htmlstr, encoding);
+                        Comm.WriteFile(folder + t2, htmlstr, encoding);
                     }
                     this.lblTip.Text = "任务完成!";
                 }
@@ -442,35 +441,34 @@ namespace LordaTo
         /// recursively as a nested import and is also downloaded. A stylesheet already read for
         /// this page is not read again, so stylesheets that import each other end.
         /// </summary>
-        private void method_2(string string_0, Encoding encoding_0, string string_1)
+        private void DownloadCssImages(string cssUrl, Encoding encoding, string folder)
         {
-            if (this.cssList.Contains(string_0))
+            if (this.cssList.Contains(cssUrl))
             {
                 return;
             }
-            this.cssList.Add(string_0);
+            this.cssList.Add(cssUrl);
             this.lblTip.Text = "正在提取css中背景图片...";
             try
             {
-                string text = string_0;
-                int num = text.LastIndexOf("/");
-                string text2 = text.Remove(num, text.Length - num) + "/";
-                Uri baseUri = new Uri(text2);
-                string htmlstr = Comm.Html(string_0, encoding_0);
+                int lastSlash = cssUrl.LastIndexOf("/");
+                string baseUrl = cssUrl.Remove(lastSlash, cssUrl.Length - lastSlash) + "/";
+                Uri baseUri = new Uri(baseUrl);
+                string htmlstr = Comm.Html(cssUrl, encoding);
                 string cssurlpattern = "(?is)(?<=[\\s\\S]*url\\()[^)]+(?=\\))";
                 htmlstr = htmlstr.Replace("\"", "");
                 htmlstr = htmlstr.Replace("'", "");
-                IList<string> list_ = this.method_4(htmlstr, cssurlpattern);
-                for (int i = 0; i < list_.Count; i++)
+                IList<string> urls = this.GetDistinctMatches(htmlstr, cssurlpattern);
+                for (int i = 0; i < urls.Count; i++)
                 {
-                    Uri uri2 = new Uri(baseUri, list_[i]);
-                    if (list_[i].Contains(".css"))
+                    Uri uri2 = new Uri(baseUri, urls[i]);
+                    if (urls[i].Contains(".css"))
                     {
-                        this.lblTip.Text = "发现@import css" + list_[i];
-                        this.method_2(uri2.ToString(), encoding_0, string_1);
+                        this.lblTip.Text = "发现@import css" + urls[i];
+                        this.DownloadCssImages(uri2.ToString(), encoding, folder);
                     }
                     this.lblTip.Text = "正在下载背景图片:" + uri2.ToString();
-                    Comm.api.Download(uri2.ToString(), string_1);
+                    Comm.api.Download(uri2.ToString(), folder);
                 }
                 this.lblTip.Text = "提取背景图片成功,正在分析下一步...";
             }
@@ -480,39 +478,40 @@ namespace LordaTo
             }
         }
         /// <summary>
-        /// Worker body for thread_1. The main page is saved first, then every URL still in the list
-        /// when the box is checked. Links the user removed are therefore skipped. thread_1 is
-        /// cleared at the end so the next click on the download button builds a new thread.
+        /// Worker body for downloadThread. The main page is saved first, then every URL still in
+        /// the list when the box is checked. Links the user removed are therefore skipped.
+        /// downloadThread is cleared at the end so the next click on the download button builds a
+        /// new thread.
         /// </summary>
-        private void method_3()
+        private void DownloadAll()
         {
             this.btnALLDownload.Enabled = false;
             this.btnContinue.Enabled = false;
             this.btnPause.Enabled = true;
             this.btnStop.Enabled = true;
-            this.method_1(this.txtUrl.Text.Trim());
+            this.DownloadPage(this.txtUrl.Text.Trim());
             if (this.chkIsFetchChildPage.Checked)
             {
-                foreach (ListViewItem obj in this.listHtmlFile.Items)
+                foreach (ListViewItem item in this.listHtmlFile.Items)
                 {
-                    string string_ = obj.SubItems[1].Text;
-                    this.method_1(string_);
+                    string url = item.SubItems[1].Text;
+                    this.DownloadPage(url);
                 }
             }
             this.btnALLDownload.Enabled = true;
             this.btnContinue.Enabled = false;
             this.btnPause.Enabled = false;
             this.btnStop.Enabled = false;
-            this.thread_1 = null;
+            this.downloadThread = null;
         }
         /// <summary>
         /// 获取不重复的匹配结果
         /// </summary>
-        private IList<string> method_4(string string_0, string string_1)
+        private IList<string> GetDistinctMatches(string input, string pattern)
         {
             IList<string> list = new List<string>();
-            Regex regex = new Regex(string_1, RegexOptions.IgnoreCase);
-            MatchCollection matchCollection = regex.Matches(string_0);
+            Regex regex = new Regex(pattern, RegexOptions.IgnoreCase);
+            MatchCollection matchCollection = regex.Matches(input);
             if (matchCollection != null && matchCollection.Count > 0)
             {
                 foreach (Match match in matchCollection)
@@ -533,24 +532,24 @@ namespace LordaTo
             // The folder and the file name come from the address without its query; the requests
             // below keep it.
             string path = url;
-            BatDownLoadFrm.smethod_0(ref path, ref dir);
+            BatDownLoadFrm.CreateHost(ref path, ref dir);
 
             this.AllBytes = Comm.GetFileSize(url); //计算返回数据长度   
-            var text = path.Substring(path.LastIndexOf("/") + 1);
-            // baseDir keeps the root from before smethod_0 rewrote dir. The containment check has
+            var fileName = path.Substring(path.LastIndexOf("/") + 1);
+            // baseDir keeps the root from before CreateHost rewrote dir. The containment check has
             // to compare against that root, not the derived folder.
-            if (!BatDownLoadFrm.smethod_1(baseDir, dir + text))
+            if (!BatDownLoadFrm.IsInFolder(baseDir, dir + fileName))
             {
                 return;
             }
-            this.lblTip.Text = "正在下载:" + dir + text;
+            this.lblTip.Text = "正在下载:" + dir + fileName;
 
-            var tempFile = dir + text + ".tmp!";
+            var tempFile = dir + fileName + ".tmp!";
 
             //已下载完成的文件不再下载
-            if (File.Exists(dir + text))
+            if (File.Exists(dir + fileName))
             {
-                FileInfo fileInfo = new FileInfo(dir + text);
+                FileInfo fileInfo = new FileInfo(dir + fileName);
                 if (fileInfo.Length == this.AllBytes)
                 {
                     return;
@@ -615,7 +614,7 @@ namespace LordaTo
 
                 //改名: an older file of another size gives way to the new one
                 FileInfo fileInfo = new FileInfo(tempFile);
-                File.Delete(dir + text);
+                File.Delete(dir + fileName);
                 fileInfo.MoveTo(tempFile.Replace(".tmp!", ""));
 
                 Console.WriteLine("下载完成");
@@ -635,22 +634,22 @@ namespace LordaTo
 
         /// <summary>
         /// Click starts an unstarted worker or resumes a suspended one. A finished worker has set
-        /// thread_1 to null, so a new one is created here.
+        /// downloadThread to null, so a new one is created here.
         /// </summary>
         private void btnALLDownload_Click(object sender, EventArgs e)
         {
-            if (this.thread_1 == null)
+            if (this.downloadThread == null)
             {
-                this.thread_1 = new Thread(new ThreadStart(this.method_3));
+                this.downloadThread = new Thread(new ThreadStart(this.DownloadAll));
             }
-            if (this.thread_1.ThreadState == System.Threading.ThreadState.Unstarted)
+            if (this.downloadThread.ThreadState == System.Threading.ThreadState.Unstarted)
             {
-                this.thread_1.Start();
+                this.downloadThread.Start();
                 this.btnALLDownload.Enabled = false;
             }
-            if (this.thread_1.ThreadState == System.Threading.ThreadState.Suspended)
+            if (this.downloadThread.ThreadState == System.Threading.ThreadState.Suspended)
             {
-                this.thread_1.Resume();
+                this.downloadThread.Resume();
                 this.btnALLDownload.Enabled = false;
             }
         }
@@ -665,18 +664,18 @@ namespace LordaTo
         private void btnStop_Click(object sender, EventArgs e)
         {
             this.lblTip.Text = "操作中止!";
-            if (this.thread_1 != null && this.thread_1.IsAlive)
+            if (this.downloadThread != null && this.downloadThread.IsAlive)
             {
                 // A paused worker is resumed first: a suspended thread can't be aborted. Paused
                 // while it waits for a response, its state also holds WaitSleepJoin.
-                if ((this.thread_1.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
+                if ((this.downloadThread.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
                 {
-                    this.thread_1.Resume();
+                    this.downloadThread.Resume();
                 }
-                if (this.thread_1.ThreadState == System.Threading.ThreadState.Running || this.thread_1.ThreadState == System.Threading.ThreadState.WaitSleepJoin)
+                if (this.downloadThread.ThreadState == System.Threading.ThreadState.Running || this.downloadThread.ThreadState == System.Threading.ThreadState.WaitSleepJoin)
                 {
-                    this.thread_1.Interrupt();       //中断线程
-                    this.thread_1.Abort();           //中止线程
+                    this.downloadThread.Interrupt();       //中断线程
+                    this.downloadThread.Abort();           //中止线程
                 }
                 this.lblTip.Text = "操作中止!";
                 this.btnContinue.Enabled = false;
@@ -684,13 +683,13 @@ namespace LordaTo
                 this.btnPause.Enabled = false;
                 this.btnStop.Enabled = false;
             }
-            this.thread_1 = null;
+            this.downloadThread = null;
         }
         private void btnContinue_Click(object sender, EventArgs e)
         {
-            if (this.thread_1 != null && this.thread_1.IsAlive && (this.thread_1.ThreadState == System.Threading.ThreadState.SuspendRequested || this.thread_1.ThreadState == System.Threading.ThreadState.Suspended || this.thread_1.ThreadState == System.Threading.ThreadState.SuspendRequested | this.thread_1.ThreadState == System.Threading.ThreadState.WaitSleepJoin))
+            if (this.downloadThread != null && this.downloadThread.IsAlive && (this.downloadThread.ThreadState == System.Threading.ThreadState.SuspendRequested || this.downloadThread.ThreadState == System.Threading.ThreadState.Suspended || this.downloadThread.ThreadState == System.Threading.ThreadState.SuspendRequested | this.downloadThread.ThreadState == System.Threading.ThreadState.WaitSleepJoin))
             {
-                this.thread_1.Resume();
+                this.downloadThread.Resume();
                 this.btnContinue.Enabled = false;
                 this.btnALLDownload.Enabled = false;
                 this.btnPause.Enabled = true;
@@ -700,11 +699,11 @@ namespace LordaTo
         }
         private void btnPause_Click(object sender, EventArgs e)
         {
-            if (this.thread_1 != null && this.thread_1.IsAlive)
+            if (this.downloadThread != null && this.downloadThread.IsAlive)
             {
-                if (this.thread_1.ThreadState == System.Threading.ThreadState.Running || this.thread_1.ThreadState == System.Threading.ThreadState.WaitSleepJoin)
+                if (this.downloadThread.ThreadState == System.Threading.ThreadState.Running || this.downloadThread.ThreadState == System.Threading.ThreadState.WaitSleepJoin)
                 {
-                    this.thread_1.Suspend();
+                    this.downloadThread.Suspend();
                 }
                 this.lblTip.Text = "操作暂停!";
                 this.btnContinue.Enabled = true;
@@ -715,18 +714,18 @@ namespace LordaTo
         }
         private void BatDownLoadFrm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (this.thread_1 != null && this.thread_1.IsAlive)
+            if (this.downloadThread != null && this.downloadThread.IsAlive)
             {
                 // A paused worker is resumed first: a suspended thread can't be aborted. Paused
                 // while it waits for a response, its state also holds WaitSleepJoin.
-                if ((this.thread_1.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
+                if ((this.downloadThread.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
                 {
-                    this.thread_1.Resume();
+                    this.downloadThread.Resume();
                 }
-                this.thread_1.Abort(); //中止线程
-                this.thread_1 = null;
+                this.downloadThread.Abort(); //中止线程
+                this.downloadThread = null;
             }
-            this.thread_0 = null;
+            this.fetchThread = null;
         }
         //按指定的条件移除项目
         private void btnSpecialKeys_Click(object sender, EventArgs e)
@@ -749,21 +748,21 @@ namespace LordaTo
             }
         }
         //过滤相似链接
-        private void button2_Click(object sender, EventArgs e)
+        private void btnSame_Click(object sender, EventArgs e)
         {
             if (txtSame.Text.Trim() == "") return;
             // Keeps the first URL containing the text and removes every later match, so similar
             // links collapse to one entry.
-            int num = 0;
+            int count = 0;
             foreach (ListViewItem list in this.listHtmlFile.Items)
             {
                 if (list.SubItems[1].Text.ToLower().Contains(txtSame.Text.Trim().ToLower()))
                 {
-                    if (num > 0)
+                    if (count > 0)
                     {
                         list.Remove();
                     }
-                    num++;
+                    count++;
                 }
 
             }
@@ -774,10 +773,10 @@ namespace LordaTo
             this.listHtmlFile.Items.Clear();
 
             //显示分析过的子链接
-            for (var i = 0; i < list_0.Count; i++)
+            for (var i = 0; i < linkList.Count; i++)
             {
                 ListViewItem lvi = new ListViewItem((i + 1).ToString());
-                lvi.SubItems.Add(list_0[i]);
+                lvi.SubItems.Add(linkList[i]);
                 this.listHtmlFile.Items.Add(lvi);
             }
 
@@ -787,7 +786,7 @@ namespace LordaTo
         /// <summary>
         /// The cases follow the order of the cbbianma items: auto-detect, utf-8, gb2312, GBK, Big5.
         /// </summary>
-        private Encoding method_5(string url)
+        private Encoding GetEncoding(string url)
         {
             Encoding encoding = Encoding.UTF8;
             switch (this.cbbianma.SelectedIndex)
@@ -818,21 +817,21 @@ namespace LordaTo
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && this.icontainer_0 != null)
+            if (disposing && this.components != null)
             {
-                this.icontainer_0.Dispose();
+                this.components.Dispose();
             }
             base.Dispose(disposing);
         }
         #region 自动生成代码
         private void InitializeComponent()
         {
-            this.icontainer_0 = new System.ComponentModel.Container();
+            this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BatDownLoadFrm));
             this.listHtmlFile = new System.Windows.Forms.ListView();
-            this.columnHeader_0 = new System.Windows.Forms.ColumnHeader();
-            this.columnHeader_1 = new System.Windows.Forms.ColumnHeader();
-            this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.icontainer_0);
+            this.colNumber = new System.Windows.Forms.ColumnHeader();
+            this.colFileName = new System.Windows.Forms.ColumnHeader();
+            this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.在浏览器打开ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.复制网址ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.分析该网页ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -844,7 +843,7 @@ namespace LordaTo
             this.lblTip = new System.Windows.Forms.Label();
             this.btnRemoveSelectFiles = new System.Windows.Forms.Button();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.button2 = new System.Windows.Forms.Button();
+            this.btnSame = new System.Windows.Forms.Button();
             this.txtSame = new System.Windows.Forms.TextBox();
             this.btnSpecialKeys = new System.Windows.Forms.Button();
             this.label7 = new System.Windows.Forms.Label();
@@ -853,7 +852,7 @@ namespace LordaTo
             this.btnBrowser = new System.Windows.Forms.Button();
             this.label5 = new System.Windows.Forms.Label();
             this.txtFolder = new System.Windows.Forms.TextBox();
-            this.folderBrowserDialog_0 = new System.Windows.Forms.FolderBrowserDialog();
+            this.folderBrowserDialog1 = new System.Windows.Forms.FolderBrowserDialog();
             this.chkIsFetchChildPage = new System.Windows.Forms.CheckBox();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.cbbianma = new System.Windows.Forms.ComboBox();
@@ -863,7 +862,7 @@ namespace LordaTo
             this.linkLabel1 = new System.Windows.Forms.LinkLabel();
             this.btnContinue = new System.Windows.Forms.Button();
             this.btnPause = new System.Windows.Forms.Button();
-            this.toolTip_0 = new System.Windows.Forms.ToolTip(this.icontainer_0);
+            this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.btnReBack = new System.Windows.Forms.Button();
             this.contextMenuStrip1.SuspendLayout();
             this.groupBox1.SuspendLayout();
@@ -874,8 +873,8 @@ namespace LordaTo
             // 
             this.listHtmlFile.AllowColumnReorder = true;
             this.listHtmlFile.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
-            this.columnHeader_0,
-            this.columnHeader_1});
+            this.colNumber,
+            this.colFileName});
             this.listHtmlFile.ContextMenuStrip = this.contextMenuStrip1;
             this.listHtmlFile.FullRowSelect = true;
             this.listHtmlFile.Location = new System.Drawing.Point(12, 194);
@@ -885,14 +884,14 @@ namespace LordaTo
             this.listHtmlFile.UseCompatibleStateImageBehavior = false;
             this.listHtmlFile.View = System.Windows.Forms.View.Details;
             // 
-            // columnHeader_0
+            // colNumber
             // 
-            this.columnHeader_0.Text = "序号";
+            this.colNumber.Text = "序号";
             // 
-            // columnHeader_1
+            // colFileName
             // 
-            this.columnHeader_1.Text = "文件名";
-            this.columnHeader_1.Width = 500;
+            this.colFileName.Text = "文件名";
+            this.colFileName.Width = 500;
             // 
             // contextMenuStrip1
             // 
@@ -991,7 +990,7 @@ namespace LordaTo
             // 
             // groupBox1
             // 
-            this.groupBox1.Controls.Add(this.button2);
+            this.groupBox1.Controls.Add(this.btnSame);
             this.groupBox1.Controls.Add(this.txtSame);
             this.groupBox1.Controls.Add(this.btnSpecialKeys);
             this.groupBox1.Controls.Add(this.label7);
@@ -1004,15 +1003,15 @@ namespace LordaTo
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "网页选项";
             // 
-            // button2
+            // btnSame
             // 
-            this.button2.Location = new System.Drawing.Point(558, 38);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(152, 23);
-            this.button2.TabIndex = 5;
-            this.button2.Text = "合并相似链接";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.btnSame.Location = new System.Drawing.Point(558, 38);
+            this.btnSame.Name = "btnSame";
+            this.btnSame.Size = new System.Drawing.Size(152, 23);
+            this.btnSame.TabIndex = 5;
+            this.btnSame.Text = "合并相似链接";
+            this.btnSame.UseVisualStyleBackColor = true;
+            this.btnSame.Click += new System.EventHandler(this.btnSame_Click);
             // 
             // txtSame
             // 
@@ -1046,7 +1045,7 @@ namespace LordaTo
             this.txtSpecialKeys.Name = "txtSpecialKeys";
             this.txtSpecialKeys.Size = new System.Drawing.Size(475, 21);
             this.txtSpecialKeys.TabIndex = 0;
-            this.toolTip_0.SetToolTip(this.txtSpecialKeys, "多个关键字用\"|\"分隔,示例:abc|bcd|fdsd|fds");
+            this.toolTip1.SetToolTip(this.txtSpecialKeys, "多个关键字用\"|\"分隔,示例:abc|bcd|fdsd|fds");
             // 
             // label4
             // 
@@ -1186,12 +1185,12 @@ namespace LordaTo
             this.btnPause.UseVisualStyleBackColor = true;
             this.btnPause.Click += new System.EventHandler(this.btnPause_Click);
             // 
-            // toolTip_0
+            // toolTip1
             // 
-            this.toolTip_0.AutoPopDelay = 50000;
-            this.toolTip_0.ForeColor = System.Drawing.SystemColors.Highlight;
-            this.toolTip_0.InitialDelay = 500;
-            this.toolTip_0.ReshowDelay = 100;
+            this.toolTip1.AutoPopDelay = 50000;
+            this.toolTip1.ForeColor = System.Drawing.SystemColors.Highlight;
+            this.toolTip1.InitialDelay = 500;
+            this.toolTip1.ReshowDelay = 100;
             // 
             // btnReBack
             // 
@@ -1244,7 +1243,7 @@ namespace LordaTo
 
         public BatDownLoadFrm(string curUrl, string folder)
         {
-            this.list_0 = new List<string>();
+            this.linkList = new List<string>();
             // The constructor sets the initial URL and save folder from its arguments and selects
             // auto-detect encoding.
             this.Restbytes = 1;
@@ -1255,18 +1254,18 @@ namespace LordaTo
             this.cbbianma.SelectedIndex = 0;
         }
 
-        private Thread thread_0;
-        private List<string> list_0;
-        private Thread thread_1;
+        private Thread fetchThread;
+        private List<string> linkList;
+        private Thread downloadThread;
         private List<string> cssList = new List<string>();
         public long Restbytes;
         public long lastlength;
         public long Downbytes;
         public long AllBytes;
-        private IContainer icontainer_0;
+        private IContainer components;
         private ListView listHtmlFile;
-        private ColumnHeader columnHeader_0;
-        private ColumnHeader columnHeader_1;
+        private ColumnHeader colNumber;
+        private ColumnHeader colFileName;
         private Button btnFetchPage;
         private Label label3;
         private TextBox txtUrl;
@@ -1283,7 +1282,7 @@ namespace LordaTo
         private Button btnBrowser;
         private Label label5;
         private TextBox txtFolder;
-        private FolderBrowserDialog folderBrowserDialog_0;
+        private FolderBrowserDialog folderBrowserDialog1;
         private ToolStripMenuItem 分析该网页ToolStripMenuItem;
         private CheckBox chkIsFetchChildPage;
         private GroupBox groupBox2;
@@ -1293,10 +1292,10 @@ namespace LordaTo
         private LinkLabel linkLabel1;
         private Button btnContinue;
         private Button btnPause;
-        private Button button2;
+        private Button btnSame;
         private TextBox txtSame;
         private Label label7;
-        private ToolTip toolTip_0;
+        private ToolTip toolTip1;
         private Button btnReBack;
         private ComboBox cbbianma;
         private Label label2;

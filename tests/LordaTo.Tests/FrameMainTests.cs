@@ -176,7 +176,7 @@ namespace LordaTo.Tests
                     Func<string[]> listed = () => list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
 
                     Ui.Click(batch, "btnFetchPage");
-                    Ui.Join(batch, "thread_0");
+                    Ui.Join(batch, "fetchThread");
                     string[] all = { site.Url + "News/A.html", site.Url + "News/b.html", site.Url + "list.php?id=1" };
                     Assert.Equal(all, listed());
 
@@ -194,13 +194,13 @@ namespace LordaTo.Tests
                     Ui.Click(batch, "btnSpecialKeys");
                     Assert.Equal(all.Take(2), listed());
                     Ui.Field<TextBox>(batch, "txtSame").Text = "news/";
-                    Ui.Click(batch, "button2");
+                    Ui.Click(batch, "btnSame");
                     Assert.Equal(all.Take(1), listed());
                     Ui.Click(batch, "btnReBack");
                     Assert.Equal(all, listed());
 
                     Ui.Click(batch, "btnALLDownload");
-                    Ui.Join(batch, "thread_1");
+                    Ui.Join(batch, "downloadThread");
                 }
                 string host = Path.Combine(folder, "127.0.0.1");
                 // The names keep the site's case; MONO_IOMAP lets the reads below ignore it.
@@ -228,7 +228,7 @@ namespace LordaTo.Tests
             {
                 batch.Show();
                 Ui.Click(batch, "btnALLDownload");
-                Thread worker = Ui.Field<Thread>(batch, "thread_1");
+                Thread worker = Ui.Field<Thread>(batch, "downloadThread");
                 // The page never comes: the worker waits for it while it is paused and stopped.
                 using (server.AcceptTcpClient())
                 {
