@@ -562,15 +562,15 @@ namespace LordaTo.api
             return tmp;
         }
 
-        private static string ReNameFile(string string_0, string string_1, Dictionary<string, string> replacelist)
+        private static string ReNameFile(string folder, string filename, Dictionary<string, string> replacelist)
         {
             // A name counts as taken when folder plus name is already a value in the replace list.
             // The last character of the stem is bumped if it is a digit, otherwise "01" is
             // appended, and the check repeats. For example "logo.png" becomes "logo01.png", then
             // "logo02.png"; "pic9.png" becomes "pic10.png".
-            if (replacelist.ContainsValue(string_0 + string_1))
+            if (replacelist.ContainsValue(folder + filename))
             {
-                string tmp2 = string_1.Split('.')[0];
+                string tmp2 = filename.Split('.')[0];
                 // An empty stem, such as ".png", makes this Substring fail.
                 string tmp3 = tmp2.Substring(tmp2.Length - 1, 1);
                 int tmpnum = 0;
@@ -585,73 +585,73 @@ namespace LordaTo.api
                 // Only the part after the first dot is kept as the extension, and a name without a
                 // dot makes the split index fail; Download and DownFile catch that and return
                 // false.
-                return ReNameFile(string_0, tmp2 + "." + string_1.Split('.')[1], replacelist);
+                return ReNameFile(folder, tmp2 + "." + filename.Split('.')[1], replacelist);
             }
-            return string_1;
+            return filename;
         }
 
-        private static string ReNameFile2(string string_0, string string_1)
+        private static string ReNameFile2(string name, string folder)
         {
             // Same numbering as ReNameFile, but the check is against files on disk with a fixed
             // ".html" extension. "index" becomes "index01", then "index02"; "page9" becomes
             // "page10".
-            string str = string_0.Substring(string_0.Length - 1, 1);
+            string str = name.Substring(name.Length - 1, 1);
             int result = 0;
             if (int.TryParse(str, out result))
             {
-                string_0 = string_0.Remove(string_0.Length - 1, 1) + (result + 1).ToString();
+                name = name.Remove(name.Length - 1, 1) + (result + 1).ToString();
             }
             else
             {
-                string_0 = string_0 + "01";
+                name = name + "01";
             }
-            if (File.Exists(string_1 + string_0 + ".html"))
+            if (File.Exists(folder + name + ".html"))
             {
-                return ReNameFile2(string_0, string_1);
+                return ReNameFile2(name, folder);
             }
-            return string_0;
+            return name;
         }
 
-        internal static void CreateHost(ref string string_0, ref string string_1)
+        internal static void CreateHost(ref string url, ref string dir)
         {
             try
             {
-                if (string_0.Contains("?"))
+                if (url.Contains("?"))
                 {
-                    string_0 = string_0.Remove(string_0.IndexOf("?"), string_0.Length - string_0.IndexOf("?"));
+                    url = url.Remove(url.IndexOf("?"), url.Length - url.IndexOf("?"));
                 }
-                if (string_0.Contains("&"))
+                if (url.Contains("&"))
                 {
-                    string_0 = string_0.Remove(string_0.IndexOf("&"), string_0.Length - string_0.IndexOf("&"));
+                    url = url.Remove(url.IndexOf("&"), url.Length - url.IndexOf("&"));
                 }
-                if (string_0.Contains("#"))
+                if (url.Contains("#"))
                 {
-                    string_0 = string_0.Remove(string_0.IndexOf("#"), string_0.Length - string_0.IndexOf("#"));
+                    url = url.Remove(url.IndexOf("#"), url.Length - url.IndexOf("#"));
                 }
-                if (!string_1.EndsWith("\\"))
+                if (!dir.EndsWith("\\"))
                 {
-                    string_1 = string_1.Replace("/", "") + "\\";
+                    dir = dir.Replace("/", "") + "\\";
                 }
-                Uri uri1 = new Uri(string_0);
-                string host = uri1.Host + "\\";
-                string url = string_0.Replace("//", "");
-                int num = url.IndexOf("/");
-                int num2 = url.LastIndexOf("/");
-                url = url.Substring(num + 1, num2 - num);
-                url = url.Replace("/", "\\");
+                Uri uri = new Uri(url);
+                string host = uri.Host + "\\";
+                string path = url.Replace("//", "");
+                int firstSlash = path.IndexOf("/");
+                int lastSlash = path.LastIndexOf("/");
+                path = path.Substring(firstSlash + 1, lastSlash - firstSlash);
+                path = path.Replace("/", "\\");
                 // Both paths are made absolute before comparing, so a host or path holding ".."
                 // cannot put the target folder outside the save folder; in that case dir is left
                 // unchanged.
-                string baseDir = Path.GetFullPath(string_1);
-                string targetDir = Path.GetFullPath(string_1 + host + url);
+                string baseDir = Path.GetFullPath(dir);
+                string targetDir = Path.GetFullPath(dir + host + path);
                 if (!targetDir.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
                 {
                     return;
                 }
-                string_1 = string_1 + host + url;
-                if (!Directory.Exists(string_1))
+                dir = dir + host + path;
+                if (!Directory.Exists(dir))
                 {
-                    Directory.CreateDirectory(string_1);
+                    Directory.CreateDirectory(dir);
                 }
             }
             catch
