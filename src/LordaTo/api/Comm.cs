@@ -203,7 +203,6 @@ namespace LordaTo.api
         public static string StringDeCompress(string strCompressed)
         {
             StringBuilder sb = new StringBuilder();
-            int totalLength = 0;
             byte[] inputBytes = Convert.FromBase64String(strCompressed);
             byte[] writeData = new Byte[4096];
             Decoder decoder = Encoding.Unicode.GetDecoder();
@@ -213,7 +212,6 @@ namespace LordaTo.api
                 int size = s2.Read(writeData, 0, writeData.Length);
                 if (size > 0)
                 {
-                    totalLength += size;
                     char[] chars = new char[decoder.GetCharCount(writeData, 0, size)];
                     decoder.GetChars(writeData, 0, size, chars, 0);
                     sb.Append(chars);
@@ -257,7 +255,6 @@ namespace LordaTo.api
         public static string ReplaceLink(string link)
         {
             Uri u = new Uri(link);
-            string host = u.Host;
             if (u.Port != 80)
             {
                 return u.Scheme + "://" + u.Host + ":" + u.Port + u.AbsolutePath;
@@ -292,9 +289,7 @@ namespace LordaTo.api
                 }
                 else
                 {
-                    string url = absolute_url;
-                    string _url = url;
-                    _url = ReplaceLink(url);
+                    string _url = ReplaceLink(absolute_url);
                     if (filename == "")
                     {
                         // With no name given, the file name is the text after the last slash of
@@ -307,7 +302,6 @@ namespace LordaTo.api
                         // removed before one backslash is added.
                         dir = dir.Replace("/", "") + "\\";
                     }
-                    string str2 = "";
                     WebClient wc = new WebClient();
                     try
                     {
@@ -362,8 +356,7 @@ namespace LordaTo.api
                         {
                             Directory.CreateDirectory(dir + folder);
                         }
-                        str2 = folder + filename;
-                        wc.DownloadFile(url, dir + str2);
+                        wc.DownloadFile(absolute_url, dir + folder + filename);
                         wc.Dispose();
                         return true;
                     }
@@ -395,8 +388,7 @@ namespace LordaTo.api
                     return false;
                 }
                 string html = Html(url, encoding);
-                string _url = url;
-                _url = ReplaceLink(url);
+                string _url = ReplaceLink(url);
                 if (filename == "")
                 {
                     filename = _url.Substring(_url.LastIndexOf("/") + 1);
@@ -406,7 +398,6 @@ namespace LordaTo.api
                 {
                     dir = dir.Replace("/", "") + "\\";
                 }
-                string str2 = "";
                 string folder = "";
                 switch (filetype)
                 {
@@ -497,7 +488,6 @@ namespace LordaTo.api
                 {
                     Directory.CreateDirectory(dir + folder);
                 }
-                str2 = folder + filename;
                 if (filetype == FileType.html)
                 {
                     if (Strbasehref.Trim().Length > 0)
@@ -526,7 +516,7 @@ namespace LordaTo.api
                 }
                 else
                 {
-                    WriteFile(dir + str2, html, encoding);
+                    WriteFile(dir + folder + filename, html, encoding);
                     return true;
                 }
 
@@ -753,12 +743,10 @@ namespace LordaTo.api
             HttpWebResponse webResponse = null;
             // Returns ContentLength, which is -1 when the server sends no length, and 0 on any
             // error.
-            long length = -1;
             try
             {
                 webResponse = (HttpWebResponse)CreateRequest(url).GetResponse();
-                length = webResponse.ContentLength;
-                return length;
+                return webResponse.ContentLength;
             }
             catch
             {
