@@ -113,7 +113,7 @@ namespace LordaTo.UI
 
 		private void btnGO_Click(object sender, EventArgs e)
 		{
-			string text = ((Control)txtUrl).Text.Trim();
+			string text = txtUrl.Text.Trim();
 			// An empty or malformed address makes Uri throw: the cause is shown and the page stays.
 			try
 			{
