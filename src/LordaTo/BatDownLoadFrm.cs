@@ -121,17 +121,17 @@ namespace LordaTo
             }
             else
             {
-                // Open, copy and analyse act only on SelectedItems[0], so the first two are
+                // Open, copy and analyse act only on SelectedItems[0], so open and copy are
                 // disabled when several rows are selected, and enabled again for one.
                 if (this.listHtmlFile.SelectedItems.Count > 1)
                 {
-                    this.contextMenuStrip1.Items[0].Enabled = false;
-                    this.contextMenuStrip1.Items[1].Enabled = false;
+                    this.在浏览器打开ToolStripMenuItem.Enabled = false;
+                    this.复制网址ToolStripMenuItem.Enabled = false;
                 }
                 else
                 {
-                    this.contextMenuStrip1.Items[0].Enabled = true;
-                    this.contextMenuStrip1.Items[1].Enabled = true;
+                    this.在浏览器打开ToolStripMenuItem.Enabled = true;
+                    this.复制网址ToolStripMenuItem.Enabled = true;
                 }
                 this.contextMenuStrip1.Enabled = true;
             }
@@ -596,13 +596,13 @@ namespace LordaTo
                 byte[] buffer = new byte[512];
                 int count = 0;
 
-                count = stream.Read(buffer, 0, 512);
+                count = stream.Read(buffer, 0, buffer.Length);
                 this.Downbytes += count;
 
                 while (count > 0)
                 {
                     fileStream.Write(buffer, 0, count);
-                    count = stream.Read(buffer, 0, 512);
+                    count = stream.Read(buffer, 0, buffer.Length);
                     this.Downbytes += count;
                 }
 
