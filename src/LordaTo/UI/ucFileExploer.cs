@@ -48,9 +48,9 @@ namespace LordaTo.UI
 					case "addfolder":
 						
 						// para is turned into a string and used as the folder path to show.
-						string tag = frm.para.ToString();
+						string folder = frm.para.ToString();
 
-						AddNodes(tag);
+						AddNodes(folder);
 						break;
 				}
 			}
